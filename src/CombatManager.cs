@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Combat log panel listing Manager's permaLog, rebuilt each time it opens.
+/// </summary>
+public class CombatManager : MonoBehaviour
+{
+    public ScrollRect CombatBox;
+    public GameObject CombatPanel;
+    public List<string> CombatMessges;
+    bool IS_comLog_A;
+    [SerializeField] private Transform CombatContainer;
+    [SerializeField] private GameObject ChatPrefab;
+    bool Disable;
+    private void ListCombatMessages()
+    {
+        ClearMessages();
+        foreach (var _notification in Manager.Instance.notifications.permaLog)
+        {
+            Transform messageObject = Instantiate(ChatPrefab, CombatContainer).transform.GetChild(1);
+
+            // Each entry builds its own line from its oppressor, oppressed and action fields.
+            messageObject.GetComponent<Text>().text = _notification.Notification(_notification.Oppressor, _notification.Oppressed, _notification.Action);
+
+
+        }
+    }
+    public void onCombat()
+    {
+        // Acts as a toggle: a second call hides the panel without rebuilding it.
+        if (CombatPanel.gameObject.activeInHierarchy)
+        {
+
+            CombatPanel.gameObject.SetActive(false);
+            return;
+        }
+        ClearMessages();
+        ListCombatMessages();
+        IS_comLog_A = true;
+
+        CombatPanel.gameObject.SetActive(IS_comLog_A);
+
+    }
+
+    private void ClearMessages()
+    {
+        int count = CombatContainer.childCount;
+        for (int i = count - 1; i >= 0; i--)
+        {
+            Destroy(CombatContainer.GetChild(i).gameObject);
+        }
+    }
+
+
+
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
