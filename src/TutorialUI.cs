@@ -28,6 +28,15 @@ public class TutorialUI : MonoBehaviour
     /// </summary>
     public int STEPS = 0;
 
+    /// <summary>
+    /// Values of STEPS that other scripts wait for; CLICKN is STEPS while StepZero's "RIGHT CLICK"
+    /// text shows.
+    /// </summary>
+    public static class TS
+    {
+        public const int CLICKN = 0;
+    }
+
     public string INSTRUCTIONS;
 	public string ColoredTextWords;
     /// <summary>
