@@ -74,10 +74,15 @@ public static class Host
         Frames(1);
     }
 
-    /// <summary>Focuses the InputField on that object and sets its text; leaving the field ends the edit.</summary>
+    /// <summary>Focuses the InputField on that object and sets its text; leaving the field ends the edit. On a
+    /// Slider, Toggle or Dropdown it sets the value the player picks.</summary>
     public static void Type(string name, string text)
     {
-        var field = Need(name).GetComponent<InputField>() ?? throw new ArgumentException(name + " has no InputField");
+        GameObject g = Need(name);
+        if (g.GetComponent<Slider>() is Slider s) { s.value = float.Parse(text, CultureInfo.InvariantCulture); return; }
+        if (g.GetComponent<Toggle>() is Toggle t) { t.isOn = bool.Parse(text); return; }
+        if (g.GetComponent<Dropdown>() is Dropdown d) { d.value = int.Parse(text); return; }
+        var field = g.GetComponent<InputField>() ?? throw new ArgumentException(name + " has no InputField");
         field.Select();
         field.ActivateInputField();
         field.text = text;

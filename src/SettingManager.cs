@@ -174,11 +174,32 @@ public class SettingManager : MonoBehaviour
 
     public void SAVE()
     {
-        
+        // The controls' values: a setting not picked since the menu opened keeps what it shows, not the zero in Settings.
+        Settings.rezdex = RezDrop.value;
+        PlayerPrefs.SetInt("_isFullScreen", Screentoggle.isOn ? 1 : 0);
+        PlayerPrefs.SetInt("rezdex", Settings.rezdex);
+        PlayerPrefs.SetInt("TextQual", TexDrop.value);
+        // The dropdown index; Settings.AA is 2 to its power.
+        PlayerPrefs.SetInt("AA", AADrop.value);
+        PlayerPrefs.SetFloat("gamma", gammaSldier.value);
+        PlayerPrefs.SetFloat("Master_Volume", MasterSlider.value);
+        PlayerPrefs.SetFloat("Music_Volume", MusicSlider.value);
+        PlayerPrefs.SetFloat("SFX_Volume", SFXSlider.value);
     }
 
+    /// <summary>
+    /// Sets the controls back to the saved values (unsaved ones keep theirs); their listeners apply them. Master goes
+    /// first because its listener sets every source.
+    /// </summary>
     public void Load()
     {
-        
+        Screentoggle.isOn = PlayerPrefs.GetInt("_isFullScreen", Screentoggle.isOn ? 1 : 0) == 1;
+        RezDrop.value = PlayerPrefs.GetInt("rezdex", RezDrop.value);
+        TexDrop.value = PlayerPrefs.GetInt("TextQual", TexDrop.value);
+        AADrop.value = PlayerPrefs.GetInt("AA", AADrop.value);
+        gammaSldier.value = PlayerPrefs.GetFloat("gamma", gammaSldier.value);
+        MasterSlider.value = PlayerPrefs.GetFloat("Master_Volume", MasterSlider.value);
+        MusicSlider.value = PlayerPrefs.GetFloat("Music_Volume", MusicSlider.value);
+        SFXSlider.value = PlayerPrefs.GetFloat("SFX_Volume", SFXSlider.value);
     }
 }
