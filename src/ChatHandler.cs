@@ -42,6 +42,7 @@ public class ChatHandler : MonoBehaviourPun, IChatClientListener
             return;
         }
 
+        Client.Service();
         MessageHandler();
     }
 

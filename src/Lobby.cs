@@ -24,6 +24,7 @@ public class Lobby : MonoBehaviourPunCallbacks
     // Start is called before the first frame update
     void Start()
     {
+        Nw = NetworkManager.NetMan;
         PhotonNetwork.ConnectUsingSettings();
 
     }

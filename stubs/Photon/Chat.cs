@@ -197,7 +197,11 @@ namespace Photon.Chat
             var results = new bool[names.Length];
             for (int i = 0; i < names.Length; i++)
             {
-                results[i] = !string.IsNullOrEmpty(names[i]) && Join(names[i]);
+                results[i] = !string.IsNullOrEmpty(names[i]);
+                if (results[i])
+                {
+                    Join(names[i]);
+                }
             }
             Post(() => listener.OnSubscribed(names, results));
             return true;
@@ -278,7 +282,7 @@ namespace Photon.Chat
             channels.Clear();
         }
 
-        private bool Join(string channelName)
+        private void Join(string channelName)
         {
             if (!channels.TryGetValue(channelName, out List<ChatClient> members))
             {
@@ -293,7 +297,6 @@ namespace Photon.Chat
             {
                 subscribed.Add(channelName);
             }
-            return true;
         }
 
         private void Post(Action action)

@@ -355,6 +355,39 @@ namespace Photon.Pun
         }
 
         /// <summary>
+        /// Another program's client, of this client's game version, joins the named room or creates it with
+        /// these options, as a second player would. The server takes it on a later frame, in turn with this
+        /// client's operations: a full or closed room refuses it (logged), this client hears OnPlayerEnteredRoom
+        /// when it is in that room, and the lobby hears of the changed room.
+        /// </summary>
+        public static void OtherPlayerJoinOrCreateRoom(string nickName, string roomName, RoomOptions roomOptions = null)
+        {
+            string version = GameVersion;
+            RoomOptions options = CopyOptions(roomOptions);
+            Post(() =>
+            {
+                Room room = rooms.Find(r => r.Version == version && r.Name == roomName);
+                if (room == null)
+                {
+                    room = new Room(roomName, options, version);
+                    rooms.Add(room);
+                }
+                else if (!room.IsOpen || room.IsFull)
+                {
+                    Debug.LogWarning(nickName + " could not join room '" + roomName + "': it is full or closed.");
+                    return;
+                }
+                var player = new Player(false) { NickName = nickName };
+                room.AddPlayer(player);
+                NotifyLobby(room.Snapshot(false));
+                if (room == CurrentRoom)
+                {
+                    Broadcast(target => target.OnPlayerEnteredRoom(player));
+                }
+            });
+        }
+
+        /// <summary>
         /// Leaves the room; the client is back on the master server a frame after OnLeftRoom.
         /// With no player time-to-live, becoming inactive is the same as leaving.
         /// </summary>
@@ -389,6 +422,7 @@ namespace Photon.Pun
 
         /// <summary>
         /// Clones the prefab registered under prefabName in Resources, owned by the local player.
+        /// The interest group only filters what other players receive, so it is taken and not used.
         /// </summary>
         public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group = 0,
             object[] data = null)
