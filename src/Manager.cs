@@ -123,6 +123,7 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
         }
         StartClients(0);
         StartWaypoints(0);
+        SpawnGasStation();
 
         if (photonView)
         {
@@ -678,6 +679,7 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
         
         N = Mathf.Round(N);
         T.text = N.ToString();
+        GasStation.GasUpdate();
 
 
 

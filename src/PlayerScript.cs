@@ -586,6 +586,11 @@ public class PlayerScript : BasePlayer, IPunObservable
         }
         else
         {
+            if (Owner.Winner != 0 && !Once)
+            {
+                Once = true;
+                hud.WinLossPanel.SetActive(true);
+            }
             CursorChange();
             Inputs();
         }

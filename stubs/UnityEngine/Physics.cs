@@ -168,6 +168,7 @@ namespace UnityEngine
             return hit.collider != null;
         }
 
+        // As in Unity, a ray that starts inside a collider does not hit it.
         static float? Intersect(Collider c, Vector3 o, Vector3 d)
         {
             var (center, r, h) = c.Shape();
@@ -175,7 +176,7 @@ namespace UnityEngine
             {
                 Vector3 m = o - center;
                 float b = Vector3.Dot(m, d), cc = m.sqrMagnitude - r * r;
-                if (cc > 0 && b > 0) return null;
+                if (cc <= 0 || b > 0) return null;
                 float disc = b * b - cc;
                 if (disc < 0) return null;
                 return Math.Max(0, -b - (float)Math.Sqrt(disc));
@@ -194,7 +195,7 @@ namespace UnityEngine
                 tmax = Math.Min(tmax, Math.Max(t1, t2));
                 if (tmin > tmax) return null;
             }
-            return tmin;
+            return tmin > 0 ? tmin : (float?)null;
         }
     }
 }
