@@ -70,7 +70,7 @@ namespace UnityEngine
         {
             for (Type k = type; k != null && k != typeof(Object); k = k.BaseType)
                 foreach (var f in k.GetFields(Fields))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)
                         && (EngineType(k) || f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         yield return f;
         }
