@@ -2,6 +2,7 @@
 // CombatManager, GameMenus on its root; every panel, text and button the scripts read) with the follow camera and
 // the log line it needs, and the player (PlayerScript, PlayerManager, CharacterController, the FindNPC camera).
 // Button and text names are what a player types (`click DriversButton`, `hover SpeedUpgrade`) and reads (`show`).
+using Photon.Pun;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -265,7 +266,9 @@ public static class Hud
 
     /// <summary>
     /// The player. Offline (scene 3): a scene object tagged "Player" under its own root, without chat or PhotonView;
-    /// its Start spawns the HUD, sets Team 1 and opens the tutorial. Online: the prefab Manager.CreatePlayer spawns.
+    /// its Start spawns the HUD, sets Team 1 and opens the tutorial. Online: the prefab "PlayerObject" that
+    /// Manager.CreatePlayer spawns through PhotonNetwork, with a PhotonView, chatManager (bubble, chat panel and
+    /// containers), a FacePlayer sign and UserController.
     /// </summary>
     public static GameObject Player(GameObject hudPrefab, bool online)
     {
@@ -290,7 +293,26 @@ public static class Hud
         ps.hudobj = hudPrefab;
         ps.DriverCam = Resources.Load<GameObject>("DriverCam");
         ps.cursorTexture = System.Array.ConvertAll(new[] { "Normal", "Move", "Main", "Inspect", "Raid" }, n => new Texture2D { name = n + "Cursor" });
-        // Online (issue 6) adds here the PhotonView observing PlayerScript and PlayerManager, chatManager and FacePlayer.
+        if (online)
+        {
+            // The PhotonView observes PlayerScript, PlayerManager and chatManager; chat goes to every copy by RPC.
+            p.AddComponent<PhotonView>();
+            var chat = p.AddComponent<chatManager>();
+            chat.ChatBub = B.Go("ChatBubble", p, new Vector3(0, 6, 0));
+            chat.ChatText = B.Text(chat.ChatBub, "ChatText");
+            chat.ChatPanel = B.Panel(p, "ChatPanel");
+            chat.ChatBox = chat.ChatPanel.AddComponent<ScrollRect>();
+            chat.ChatBox.content = B.Go("ChatContent", chat.ChatPanel).transform;
+            Private(chat, "ChatContainer", chat.ChatBox.content);
+            Private(chat, "ChatPrefab", Resources.Load<GameObject>("LogLine"));
+            chat.CombatPanel = B.Panel(p, "ChatCombatPanel", false);
+            chat.CombatBox = chat.CombatPanel.AddComponent<ScrollRect>();
+            chat.CombatBox.content = B.Go("ChatCombatContent", chat.CombatPanel).transform;
+            Private(chat, "CombatContainer", chat.CombatBox.content);
+            chat.CombatMessges = new System.Collections.Generic.List<string>();
+            B.Go("PlayerSign", p, new Vector3(0, 4, 0)).AddComponent<FacePlayer>();
+            p.AddComponent<UserController>();
+        }
         return p;
     }
 }

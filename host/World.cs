@@ -2,8 +2,10 @@
 // house, two cities (28 clients, a waypoint graph, AI points, a CityRange district and a stop light each), the gas
 // station, the city billboards, the named sound objects and the driver, AI, effect, marker and item prefabs, with the
 // names, child orders and sizes the scripts read (DESIGN.md "Scene facts"). City v lies at x = 300 v; its roads are a
-// 4 x 4 grid of waypoints 24 apart, with a spur at (-12, -52) to the gas station.
+// 4 x 4 grid of waypoints 24 apart, with a spur at (-12, -52) to the gas station. Online, the Manager, clients,
+// waypoints, gas station and pack, drivers and effects carry PhotonViews.
 using System.Collections.Generic;
+using Photon.Pun;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -14,11 +16,20 @@ public static class World
     static readonly float[] Grid = { -36, -12, 12, 36 };
     public static Vector3 CityPos(int v) => new Vector3(300 * v, 0, 0);
     public static readonly Vector3 Spur = new Vector3(-12, 0, -52);
+    static bool net;
 
-    /// <summary>Builds the world under inactive roots; the caller adds the player and calls B.Finish. online is for
-    /// scene 2 (issue 6), which will add the PhotonViews; for now the world is built as offline.</summary>
+    /// <summary>A PhotonView on g when the world is built for scene 2.</summary>
+    static GameObject Net(GameObject g)
+    {
+        if (net) g.AddComponent<PhotonView>();
+        return g;
+    }
+
+    /// <summary>Builds the world under inactive roots; the caller adds the player and calls B.Finish. online (scene 2)
+    /// adds the PhotonViews.</summary>
     public static Manager Build(bool online)
     {
+        net = online;
         GameItem[] items = ItemPrefabs();
         GameObject marker = B.Prefab("Order");
         Trigger<ClientTrigger>(marker, "", Vector3.zero, 1);
@@ -26,12 +37,12 @@ public static class World
         string[] fxNames = { "DeathEffect", "SaleEffect", "RobbedEffect" };
         for (int i = 0; i < 3; i++)
         {
-            fx[i] = B.Prefab(fxNames[i]);
+            fx[i] = Net(B.Prefab(fxNames[i]));
             fx[i].AddComponent<EffectController>();
             fx[i].AddComponent<ParticleSystem>();
         }
 
-        var mg = B.Root("Manager", new Vector3(0, 80, -90));
+        var mg = Net(B.Root("Manager", new Vector3(0, 80, -90)));
         mg.AddComponent<Camera>();
         var m = mg.AddComponent<Manager>();
         mg.AddComponent<Notifications>();
@@ -174,7 +185,7 @@ public static class World
     /// <summary>A waypoint: WayPointScript, Light and a SphereCollider the camera's ray and the cars' FrontTrigger meet.</summary>
     static WayPointScript Point(GameObject parent, string name, Vector3 pos, int layer)
     {
-        var g = B.Go(name, parent, pos);
+        var g = Net(B.Go(name, parent, pos));
         g.layer = layer;
         g.AddComponent<Light>();
         var s = g.AddComponent<SphereCollider>();
@@ -188,7 +199,7 @@ public static class World
     static void Client(GameObject houses, int v, int i, GameObject marker)
     {
         int spots = i < 4 ? 4 : i < 12 ? 3 : 1;
-        var g = B.Go($"C{v}_{i}", houses, new Vector3(-42 + 14 * (i % 7), 0, Grid[i / 7] + 5));
+        var g = Net(B.Go($"C{v}_{i}", houses, new Vector3(-42 + 14 * (i % 7), 0, Grid[i / 7] + 5)));
         for (int s = 0; s < spots; s++) B.Go("Spot" + s, g, new Vector3(2 * s - (spots - 1), 0, -3.5f));
         BaseClient c = spots == 1 ? g.AddComponent<OneClient>() : g.AddComponent<MultiClient>();
         c.spots = spots;
@@ -213,9 +224,10 @@ public static class World
     /// turn, the approach zone ("GasTrigger") and the canvas.</summary>
     static GasStation Station()
     {
-        var root = B.Root("GasStation", Spur);
+        var root = Net(B.Root("GasStation", Spur));
         var station = root.AddComponent<GasStation>();
         station.currentGasPack = Trigger<GasPack>(root, "GasPack", new Vector3(0, 0, 6), 2);
+        Net(station.currentGasPack.gameObject);
         Trigger<GasPack>(root, "GasTrigger", Vector3.zero, 8);
         var cg = B.Go("GasCanvas", root, new Vector3(0, 6, 0));
         var canvas = cg.AddComponent<GasCanvas>();
@@ -235,7 +247,7 @@ public static class World
     /// "&lt;Name&gt;sound" under SFX; resource drivers carry three items, 40 of each.</summary>
     static T Driver<T>(string name, GameObject sfx, GameObject[] fx, GameItem[] items) where T : BaseDriver
     {
-        var g = B.Prefab(name);
+        var g = Net(B.Prefab(name));
         var d = g.AddComponent<T>();
         d.Name = name;
         g.AddComponent<NavMeshAgent>();

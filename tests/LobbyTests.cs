@@ -117,7 +117,7 @@ public class LobbyTests
         Host.Press("NetworkManager.OC_LeaveRoom");
         Host.Frames(2);
         Assert.False(PhotonNetwork.InRoom);
-        Assert.Equal("Game", SceneManager.GetActiveScene().name);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name); // the match's GameManager.OnLeftRoom loads scene 0
     }
 
     [Fact]
