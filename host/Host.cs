@@ -136,14 +136,15 @@ public static class Host
         foreach (var h in hoveredObject.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(hovered);
     }
 
-    /// <summary>The screen: every active Text and InputField with its text.</summary>
+    /// <summary>The screen: every active Text and InputField with its text, but for those on a disabled Canvas.</summary>
     public static string Show()
     {
         var sb = new System.Text.StringBuilder($"== {SceneManager.GetActiveScene()?.name} ==\n");
+        bool shown(Component c) => !(c.GetComponentInParent<Canvas>() is Canvas canvas) || canvas.enabled;
         var fields = UnityEngine.Object.FindObjectsOfType<InputField>();
-        foreach (var f in fields) sb.Append($"[{f.name}] {f.text}\n");
+        foreach (var f in fields) if (shown(f)) sb.Append($"[{f.name}] {f.text}\n");
         foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
-            if (t.enabled && t.text != "" && !fields.Any(f => f.textComponent == t)) sb.Append($"{t.name}: {t.text}\n");
+            if (t.enabled && t.text != "" && shown(t) && !fields.Any(f => f.textComponent == t)) sb.Append($"{t.name}: {t.text}\n");
         return sb.ToString();
     }
 }
