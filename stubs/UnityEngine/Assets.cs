@@ -22,7 +22,6 @@ namespace UnityEngine
     {
         public Material sharedMaterial = new Material();
         [NonSerialized] bool ownMaterial;
-        public bool enabled = true;
         // As in Unity, the first use of material gives this renderer a copy of its own.
         public Material material
         {
@@ -39,7 +38,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1, range = 10;
     }
 
     public class Canvas : Behaviour
@@ -73,10 +71,8 @@ namespace UnityEngine
         public float volume = 1;
         public bool loop, mute;
         [NonSerialized] public int Plays;
-        public bool isPlaying => Plays > 0;
         public void Play() => Plays++;
         public void PlayOneShot(AudioClip c) => Plays++;
-        public void Stop() { }
     }
 
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
@@ -90,9 +86,7 @@ namespace UnityEngine
         [NonSerialized] public bool isPlaying;
         public MainModule main => new MainModule(this);
 
-        public void Play() => Play(true);
         public void Play(bool withChildren) => isPlaying = true;
-        public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
         public void Stop(bool withChildren, ParticleSystemStopBehavior behavior)
         {
             isPlaying = false;
@@ -116,7 +110,6 @@ namespace UnityEngine
         {
             public Color color;
             public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient { color = c };
-            public static implicit operator Color(MinMaxGradient g) => g.color;
         }
     }
 }

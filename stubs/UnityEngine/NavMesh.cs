@@ -11,7 +11,6 @@ namespace UnityEngine.AI
         public int avoidancePriority = 50;
         [System.NonSerialized] Vector3? target;
         public bool pathPending => false;
-        public bool hasPath => target.HasValue;
         public Vector3 velocity { get; private set; }
 
         public Vector3 destination

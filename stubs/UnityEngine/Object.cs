@@ -33,10 +33,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Cloner.Clone(original, parent, position, rotation);
 
         public static void Destroy(Object o) => Engine.Destroy(o);
-        public static void Destroy(Object o, float t) => Engine.Destroy(o);
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject go = o as GameObject ?? (o as Component)?.gameObject;
@@ -58,7 +56,6 @@ namespace UnityEngine
         public Transform transform => (Transform)Components[0];
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -86,7 +83,6 @@ namespace UnityEngine
                 if (was != g.activeInHierarchy) Engine.ActiveChanged(g, !was);
         }
 
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type t)
@@ -130,8 +126,6 @@ namespace UnityEngine
         }
         public static GameObject FindGameObjectWithTag(string tag) =>
             Engine.AllGameObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.AllGameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -140,7 +134,6 @@ namespace UnityEngine
         public GameObject gameObject { get => owner; internal set => owner = value; }
         public Transform transform => owner.transform;
         public override string name { get => owner.name; set => owner.name = value; }
-        public string tag { get => owner.tag; set => owner.tag = value; }
         public bool CompareTag(string t) => owner.tag == t;
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T[] GetComponents<T>() => owner.GetComponents<T>();
@@ -164,7 +157,6 @@ namespace UnityEngine
             }
         }
         internal void SetEnabledSilently(bool value) => isEnabled = value;
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -179,7 +171,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public void StopCoroutine(Coroutine c) { c.Done = true; Routines.Remove(c); }
         public void StopAllCoroutines() { foreach (var c in Routines) c.Done = true; Routines.Clear(); }
         public static void print(object message) => Debug.Log(message);
     }
@@ -236,6 +227,5 @@ namespace UnityEngine
     {
         internal int DoneFrame;
         public bool isDone => Time.frameCount >= DoneFrame;
-        public float progress => isDone ? 1 : 0.9f;
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public bool enabled = true;
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         // World-space shape: a sphere (radius > 0) or an axis-aligned box with the given half extents.
         internal virtual (Vector3 center, float radius, Vector3 half) Shape() => (transform.position, 0, Vector3.zero);
@@ -57,27 +56,23 @@ namespace UnityEngine
     {
         public Vector3 center;
         public float radius = 0.5f, height = 2;
-        public Vector3 velocity;
         internal override (Vector3, float, Vector3) Shape() =>
             (transform.TransformPoint(center), 0, new Vector3(radius, height / 2, radius));
         public void Move(Vector3 motion)
         {
             transform.position += motion;
-            velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
         }
     }
 
     public class Rigidbody : Component
     {
-        public bool isKinematic, useGravity = true;
-        public Vector3 velocity;
+        public bool isKinematic;
     }
 
     public struct Ray
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float d) => origin + direction * d;
     }
 
     public struct RaycastHit
@@ -85,7 +80,6 @@ namespace UnityEngine
         public Collider collider;
         public Vector3 point;
         public float distance;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics

@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime => deltaTime;
         public static float time { get; private set; }
-        public static float timeScale = 1;
         public static int frameCount { get; private set; }
         internal static void Advance(float dt) { deltaTime = dt; time += dt; frameCount++; }
         internal static void Reset() { deltaTime = 0; time = 0; frameCount = 0; }
@@ -25,28 +24,26 @@ namespace UnityEngine
         F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
     }
 
-    /// <summary>Input as the host sets it: keys pressed this frame, keys held, mouse buttons, position and axes.</summary>
+    /// <summary>Input as the host sets it: keys pressed this frame, mouse buttons, mouse position and axes.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly HashSet<int> mouseDown = new HashSet<int>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 mousePosition;
 
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-        public static bool GetKey(KeyCode k) => held.Contains(k) || down.Contains(k);
+        public static bool GetKey(KeyCode k) => down.Contains(k);
         public static bool GetMouseButtonDown(int b) => mouseDown.Contains(b);
-        public static bool GetMouseButton(int b) => mouseDown.Contains(b);
         public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
         public static float GetAxisRaw(string name) => GetAxis(name);
 
         /// <summary>The key counts as pressed (and held) for the next frame.</summary>
         public static void PressKey(KeyCode k) => down.Add(k);
-        public static void HoldKey(KeyCode k, bool hold) { if (hold) held.Add(k); else held.Remove(k); }
         public static void PressMouse(int button) => mouseDown.Add(button);
         public static void SetAxis(string name, float value) => axes[name] = value;
         internal static void EndFrame() { down.Clear(); mouseDown.Clear(); }
-        internal static void Reset() { EndFrame(); held.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { EndFrame(); axes.Clear(); mousePosition = Vector3.zero; }
     }
 
     public static class Debug
@@ -98,7 +95,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value.ToString());
         public static float GetFloat(string key, float def = 0) => Values.TryGetValue(key, out var v) ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : def;
         public static void SetFloat(string key, float value) => Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        public static void Save() { }
         /// <summary>Forgets the values read, so the next use reads the file again (a new launch).</summary>
         public static void Reload() => values = null;
     }

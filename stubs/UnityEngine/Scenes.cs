@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
         public string name { get; }
         public int buildIndex { get; }
         internal Scene(string name, int index) { this.name = name; buildIndex = index; }
-        public GameObject[] GetRootGameObjects() => Roots.ToArray();
     }
 
     public static class SceneManager
@@ -26,7 +25,6 @@ namespace UnityEngine.SceneManagement
         static int IndexOf(string name) => BuildSettings.FindIndex(b => b.name == name);
 
         public static Scene GetActiveScene() => Engine.Active;
-        public static int sceneCountInBuildSettings => BuildSettings.Count;
 
         public static void LoadScene(int index) => Engine.AtNextFrame(() => Engine.Build(index, false));
         public static void LoadScene(string name) => LoadScene(IndexOf(name));

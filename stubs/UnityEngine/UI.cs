@@ -17,7 +17,6 @@ namespace UnityEngine.Events
         protected List<(Object target, string method, object arg)> persistent = new List<(Object, string, object)>();
 
         public void AddPersistentListener(Object target, string method, object arg = null) => persistent.Add((target, method, arg));
-        public int GetPersistentEventCount() => persistent.Count;
 
         internal UnityEventBase CopyRemapped(Func<Object, Object> remap)
         {
@@ -44,8 +43,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction a) => calls.Add(a);
-        public void RemoveListener(UnityAction a) => calls.Remove(a);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke()
         {
             InvokePersistent(null);
@@ -61,8 +58,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> a) => calls.Add(a);
-        public void RemoveListener(UnityAction<T0> a) => calls.Remove(a);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 value)
         {
             InvokePersistent(value);
@@ -80,7 +75,6 @@ namespace UnityEngine.EventSystems
     public class BaseEventData { }
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position;
         public GameObject pointerEnter;
     }
     public interface IEventSystemHandler { }
@@ -104,13 +98,11 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -122,20 +114,17 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
             normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white,
-            selectedColor = Color.white, disabledColor = Color.white, colorMultiplier = 1, fadeDuration = 0.1f,
+            selectedColor = Color.white, disabledColor = Color.white,
         };
     }
 
     public class Selectable : Behaviour
     {
-        public bool interactable = true;
         public ColorBlock colors = ColorBlock.defaultColorBlock;
         public Image image;
-        public Graphic targetGraphic;
         public virtual void Select() { }
     }
 
@@ -198,7 +187,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public void ClearOptions() { options.Clear(); current = 0; }
         public void AddOptions(List<string> list) => options.AddRange(list.Select(s => new OptionData(s)));
         public void RefreshShownValue() { if (captionText && current < options.Count) captionText.text = options[current].text; }
     }
@@ -229,18 +217,12 @@ namespace UnityEngine.UI
         }
         public override void Select() => focused = true;
         public void ActivateInputField() => focused = true;
-        public void DeactivateInputField() => focused = false;
     }
 
     public class ScrollRect : Behaviour
     {
         public Transform content;
         public Vector2 normalizedPosition;
-        public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition.y = value; }
     }
 
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1;
-    }
 }
