@@ -49,7 +49,6 @@ namespace Photon.Chat
     /// </summary>
     public static class ChatUserStatus
     {
-        public const int Offline = 0;
         public const int Online = 2;
     }
 
@@ -58,15 +57,6 @@ namespace Photon.Chat
     /// </summary>
     public class AuthenticationValues
     {
-        public AuthenticationValues()
-        {
-        }
-
-        public AuthenticationValues(string userId)
-        {
-            UserId = userId;
-        }
-
         public string UserId { get; set; }
 
         public CustomAuthenticationType AuthType { get; set; } = CustomAuthenticationType.None;

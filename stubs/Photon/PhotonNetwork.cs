@@ -759,7 +759,7 @@ namespace Photon.Pun
                 return null;
             }
 
-            var origin = new ViewOrigin(roomObject ? 0 : LocalPlayer.ActorNumber, data);
+            var origin = new ViewOrigin(roomObject ? 0 : LocalPlayer.ActorNumber);
             ViewOrigin outer = PhotonView.PendingOrigin;
             PhotonView.PendingOrigin = origin;
             GameObject clone;

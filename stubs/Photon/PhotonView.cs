@@ -74,10 +74,6 @@ namespace Photon.Pun
             get { return !IsWriting; }
         }
 
-        public int Count
-        {
-            get { return values.Count; }
-        }
 
         public void SendNext(object obj)
         {
@@ -115,19 +111,16 @@ namespace Photon.Pun
     }
 
     /// <summary>
-    /// Where a view came from: a PhotonNetwork.Instantiate (owner actor, or 0 for a room object) and its data.
+    /// Where a view came from: a PhotonNetwork.Instantiate (owner actor, or 0 for a room object).
     /// </summary>
     internal class ViewOrigin
     {
-        public ViewOrigin(int ownerActorNr, object[] data)
+        public ViewOrigin(int ownerActorNr)
         {
             OwnerActorNr = ownerActorNr;
-            Data = data;
         }
 
         public int OwnerActorNr { get; }
-
-        public object[] Data { get; }
     }
 
     /// <summary>
@@ -169,13 +162,6 @@ namespace Photon.Pun
             }
         }
 
-        /// <summary>
-        /// The data given to PhotonNetwork.Instantiate, or null.
-        /// </summary>
-        public object[] InstantiationData
-        {
-            get { return CurrentIdentity.Origin?.Data; }
-        }
 
         private Identity CurrentIdentity
         {
