@@ -183,19 +183,21 @@ namespace UnityEngine
             pending.Clear();
             foreach (var a in now) a();
 
-            foreach (var b in LiveBehaviours())
-                if (!b.started && b.enabled && b.gameObject.activeInHierarchy)
+            var live = LiveBehaviours();
+            foreach (var b in live)
+                if (!b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
                     Send(b, "Start");
                 }
-            foreach (var b in LiveBehaviours()) if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Send(b, "FixedUpdate");
+            bool ticks(MonoBehaviour b) => b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy;
+            foreach (var b in live) if (ticks(b)) Send(b, "FixedUpdate");
             NavMesh.Tick(dt);
             Physics.TriggerPass();
-            foreach (var b in LiveBehaviours()) if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Send(b, "Update");
-            foreach (var b in LiveBehaviours())
+            foreach (var b in live) if (ticks(b)) Send(b, "Update");
+            foreach (var b in live)
                 foreach (var c in b.Routines.ToList()) c.Step();
-            foreach (var b in LiveBehaviours()) if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Send(b, "LateUpdate");
+            foreach (var b in live) if (ticks(b)) Send(b, "LateUpdate");
 
             while (toDestroy.Count > 0)
             {
