@@ -54,8 +54,8 @@ public static class Host
             case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); return;
             case "key": Input.PressKey(Enum.Parse<KeyCode>(arg, true)); break;
             case "axis":
-                string[] a = arg.Split(' ');
-                Input.SetAxis(a[0], float.Parse(a[1], CultureInfo.InvariantCulture));
+                int space = arg.LastIndexOf(' ');
+                Input.SetAxis(arg[..space], float.Parse(arg[(space + 1)..], CultureInfo.InvariantCulture));
                 break;
             case "type":
                 string[] t = arg.Split(' ', 2);

@@ -1,5 +1,5 @@
 // Scene 0 "Menu": GameMenus and SettingManager on "Menu" with the panels, buttons and settings controls they use,
-// and "SFX" whose children are the menu sounds, music last (SettingManager.LoadSounds reads it so).
+// and "SFX" whose children are the menu sounds, music last (SettingManager.LoadSounds reads it so); a backdrop.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -66,7 +66,25 @@ public static class MenuScene
         s.gammaSldier = Slide(m.vidoeP, "Gamma", 0.5f);
         B.Button(m.Video, "Default", m, "VideoDefault");
         B.Button(m.Video, "Back", m, "VideoButton1");
+        Backdrop();
         B.Finish();
+    }
+
+    // Behind the menu: the drifting camera, the orbiting sun, the storm's fly camera over the ground and the storm
+    // effect that plays backwards (J28's world scripts).
+    static void Backdrop()
+    {
+        var cam = B.Root("MenuCamera", new Vector3(0, 6, -20));
+        cam.AddComponent<Camera>();
+        cam.AddComponent<CamMov>();
+        var sun = B.Root("Sun");
+        sun.AddComponent<Light>();
+        sun.AddComponent<LightOrbit>().spd = 40;
+        B.Root("Ground").AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
+        B.Root("StormCamera", new Vector3(0, 2.5f, 0)).AddComponent<StormVFXTerrainDemoCamera>();
+        var storm = B.Root("Storm", new Vector3(0, 10, 30));
+        B.Go("Clouds", storm).AddComponent<ParticleSystem>();
+        storm.AddComponent<RewindParticleSystemSuperSimple>();
     }
 
     static GameObject Panel(GameObject parent, string name, string title, bool active = false)

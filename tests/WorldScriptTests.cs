@@ -126,4 +126,58 @@ public class WorldScriptTests
         Assert.False(houses.gameObject.activeSelf);
         Assert.False(range.transform.GetChild(3).gameObject.activeSelf);
     }
+
+    [Fact]
+    public void J28_StormCameraFliesWithTheAxesAtItsHeightAboveTheGround()
+    {
+        Play.Scene("Menu");
+        var storm = Object.FindObjectOfType<StormVFXTerrainDemoCamera>().transform;
+        Host.Run("axis Vertical 1");
+        Host.Wait(2);
+        Assert.InRange(storm.position.z, 7f, 10f);
+        Assert.Equal(2.5f, storm.position.y, 2);
+        Host.Run("axis Vertical 0");
+        Host.Wait(1.5f);
+        float z = storm.position.z;
+        Host.Wait(1);
+        Assert.Equal(z, storm.position.z, 3);
+    }
+
+    [Fact]
+    public void J28_StormEffectRewindsToItsStartThenStops()
+    {
+        Play.Scene("Menu");
+        var clouds = Object.FindObjectOfType<ParticleSystem>();
+        Host.Wait(1);
+        Assert.InRange(clouds.SimulatedTime, 0.9f, 1.1f);
+        Assert.True(clouds.isPlaying);
+        Host.Wait(1.5f);
+        Assert.False(clouds.isPlaying);
+        Assert.Equal(0f, clouds.SimulatedTime);
+    }
+
+    [Fact]
+    public void J28_RightClickTogglesTheFlyCameraWhichTheAxesMoveAndTurn()
+    {
+        Play.Scene("TutorialGame");
+        var body = Object.FindObjectOfType<PlayerScript>().con;
+        Vector3 start = body.transform.position;
+        Host.Run("mouse 1");
+        Assert.True(body.ControllingCam);
+        Host.Run("axis Horizontal 1");
+        Host.Wait(1);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Assert.InRange(Vector3.Distance(start, body.transform.position), 28f, 32f);
+        Host.Run("axis Horizontal 0");
+        Host.Run("axis Mouse X 0.1");
+        float yaw = body.transform.rotation.eulerAngles.y;
+        Host.Wait(1);
+        Assert.InRange(Mathf.Repeat(body.transform.rotation.eulerAngles.y - yaw, 360), 29f, 31f);
+        Host.Run("mouse 1");
+        Vector3 stopped = body.transform.position;
+        Host.Run("axis Horizontal 1");
+        Host.Wait(0.5f);
+        Assert.False(body.ControllingCam);
+        Assert.Equal(stopped, body.transform.position);
+    }
 }
