@@ -498,39 +498,13 @@ namespace Photon.Pun
             return nextViewId++;
         }
 
-        internal static void AddCallbackTarget(MonoBehaviourPunCallbacks target)
-        {
-            if (IndexOf(callbackTargets, target) < 0)
-            {
-                callbackTargets.Add(target);
-            }
-        }
+        internal static void AddCallbackTarget(MonoBehaviourPunCallbacks target) => AddOnce(callbackTargets, target);
 
-        internal static void RemoveCallbackTarget(MonoBehaviourPunCallbacks target)
-        {
-            int index = IndexOf(callbackTargets, target);
-            if (index >= 0)
-            {
-                callbackTargets.RemoveAt(index);
-            }
-        }
+        internal static void RemoveCallbackTarget(MonoBehaviourPunCallbacks target) => Remove(callbackTargets, target);
 
-        internal static void RegisterView(PhotonView view)
-        {
-            if (IndexOf(views, view) < 0)
-            {
-                views.Add(view);
-            }
-        }
+        internal static void RegisterView(PhotonView view) => AddOnce(views, view);
 
-        internal static void UnregisterView(PhotonView view)
-        {
-            int index = IndexOf(views, view);
-            if (index >= 0)
-            {
-                views.RemoveAt(index);
-            }
-        }
+        internal static void UnregisterView(PhotonView view) => Remove(views, view);
 
         /// <summary>
         /// One frame of the client: deliver what arrived, then serialize the own views when a tick is due.
@@ -781,14 +755,24 @@ namespace Photon.Pun
         private static int IndexOf<T>(List<T> list, T item) where T : class
         {
             // By reference: the engine's equality treats every destroyed object as equal to null.
-            for (int i = 0; i < list.Count; i++)
+            return list.FindIndex(x => ReferenceEquals(x, item));
+        }
+
+        private static void AddOnce<T>(List<T> list, T item) where T : class
+        {
+            if (IndexOf(list, item) < 0)
             {
-                if (ReferenceEquals(list[i], item))
-                {
-                    return i;
-                }
+                list.Add(item);
             }
-            return -1;
+        }
+
+        private static void Remove<T>(List<T> list, T item) where T : class
+        {
+            int index = IndexOf(list, item);
+            if (index >= 0)
+            {
+                list.RemoveAt(index);
+            }
         }
     }
 }
