@@ -17,7 +17,6 @@ public class OnlineTests
     static void Match()
     {
         Play.Scene("Menu");
-        Debug.Lines.Clear();
         Run("press GameMenus.LoadOnline", "wait 1", "type NickNameField Bob", "press NetworkManager.OnHost", "wait 1",
             "type RoomNameField r1", "press NetworkManager.OC_Create", "wait 2");
     }

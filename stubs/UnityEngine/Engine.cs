@@ -40,6 +40,7 @@ namespace UnityEngine
             toDestroy.Clear();
             pending.Clear();
             QuitRequested = false;
+            Debug.Lines.Clear();
             Time.Reset();
             Input.Reset();
             Physics.Reset();
