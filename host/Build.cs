@@ -87,5 +87,9 @@ public static class B
         return f;
     }
 
+    /// <summary>A [SerializeField] private field, set as the scene file would.</summary>
+    public static void Private(object o, string field, object value) =>
+        o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(o, value);
+
     public static AudioSource Sound(GameObject parent, string name) => Go(name, parent).AddComponent<AudioSource>();
 }

@@ -34,10 +34,6 @@ public static class Hud
         return t;
     }
 
-    // A [SerializeField] private field, set as the scene file would.
-    static void Private(object o, string field, object value) =>
-        o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(o, value);
-
     static GameObject Faded(GameObject parent, string name)
     {
         var g = B.Panel(parent, name);
@@ -245,8 +241,8 @@ public static class Hud
         cm.CombatPanel = log;
         cm.CombatBox = log.AddComponent<ScrollRect>();
         cm.CombatBox.content = B.Go("CombatLogContent", log).transform;
-        Private(cm, "CombatContainer", cm.CombatBox.content);
-        Private(cm, "ChatPrefab", line);
+        B.Private(cm, "CombatContainer", cm.CombatBox.content);
+        B.Private(cm, "ChatPrefab", line);
 
         var end = B.Panel(h, "WinLossPanel");
         hm.WinLossPanel = end;
@@ -303,12 +299,12 @@ public static class Hud
             chat.ChatPanel = B.Panel(p, "ChatPanel");
             chat.ChatBox = chat.ChatPanel.AddComponent<ScrollRect>();
             chat.ChatBox.content = B.Go("ChatContent", chat.ChatPanel).transform;
-            Private(chat, "ChatContainer", chat.ChatBox.content);
-            Private(chat, "ChatPrefab", Resources.Load<GameObject>("LogLine"));
+            B.Private(chat, "ChatContainer", chat.ChatBox.content);
+            B.Private(chat, "ChatPrefab", Resources.Load<GameObject>("LogLine"));
             chat.CombatPanel = B.Panel(p, "ChatCombatPanel", false);
             chat.CombatBox = chat.CombatPanel.AddComponent<ScrollRect>();
             chat.CombatBox.content = B.Go("ChatCombatContent", chat.CombatPanel).transform;
-            Private(chat, "CombatContainer", chat.CombatBox.content);
+            B.Private(chat, "CombatContainer", chat.CombatBox.content);
             chat.CombatMessges = new System.Collections.Generic.List<string>();
             B.Go("PlayerSign", p, new Vector3(0, 4, 0)).AddComponent<FacePlayer>();
             p.AddComponent<UserController>();

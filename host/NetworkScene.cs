@@ -21,16 +21,16 @@ public static class NetworkScene
         nm.Button_Start = B.Button(g, "Start", nm, "OC_StartGame");
         nm.Button_LeaveRoom = B.Button(g, "LeaveRoom", nm, "OC_LeaveRoom");
         nm.RoomNameField = B.Input(g, "RoomNameField");
-        Private(nm, "R_name", nm.RoomNameField.textComponent);
+        B.Private(nm, "R_name", nm.RoomNameField.textComponent);
         nm.CreateRoom = B.Button(g, "Create", nm, "OC_Create");
         nm.ScrollRect = B.Go("RoomList", g).AddComponent<ScrollRect>();
         nm.ScrollRect.content = B.Go("Content", nm.ScrollRect.gameObject).transform;
 
         var row = B.Prefab("RoomListing").AddComponent<RoomListing>();
-        Private(row, "r_Text", B.Text(row.gameObject, "Room"));
+        B.Private(row, "r_Text", B.Text(row.gameObject, "Room"));
         var menu = B.Go("RoomMenu", root).AddComponent<RoomMenu>();
-        Private(menu, "r_content", nm.ScrollRect.content);
-        Private(menu, "_Room", row);
+        B.Private(menu, "r_content", nm.ScrollRect.content);
+        B.Private(menu, "_Room", row);
 
         var launcher = B.Go("Launcher", root).AddComponent<Launcher>();
         B.Button(launcher.gameObject, "Quick Join", launcher, "Connect");
@@ -48,8 +48,4 @@ public static class NetworkScene
         chat.Message_IPF = B.Input(chat.ChatPanel, "Message_IPF");
         B.Finish();
     }
-
-    // A [SerializeField] private field, set as the scene file would.
-    static void Private(object o, string field, object value) =>
-        o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(o, value);
 }
