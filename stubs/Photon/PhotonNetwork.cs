@@ -489,7 +489,7 @@ namespace Photon.Pun
             serverSettings = null;
             nextViewId = 1;
             serializationTimer = 0f;
-            PhotonView.ResetIdentities();
+            PhotonView.PendingOrigin = null;
             ChatClient.ResetServer();
         }
 

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using Photon.Realtime;
 using UnityEngine;
 
@@ -134,14 +133,15 @@ namespace Photon.Pun
         /// </summary>
         internal static ViewOrigin PendingOrigin;
 
-        // Identities are kept outside the component so that a clone never inherits its template's.
-        private static ConditionalWeakTable<PhotonView, Identity> identities = new ConditionalWeakTable<PhotonView, Identity>();
         private static readonly Dictionary<Type, List<MethodInfo>> rpcMethods = new Dictionary<Type, List<MethodInfo>>();
 
         /// <summary>
         /// The components whose state is serialized; when empty, the IPunObservable components of this object.
         /// </summary>
         public List<Component> ObservedComponents = new List<Component>();
+
+        // Not serialized, so a clone never inherits its template's identity.
+        [NonSerialized] private Identity identity;
 
         public int ViewID
         {
@@ -165,15 +165,7 @@ namespace Photon.Pun
 
         private Identity CurrentIdentity
         {
-            get
-            {
-                if (!identities.TryGetValue(this, out Identity identity))
-                {
-                    identity = new Identity(PhotonNetwork.AllocateViewId(), PendingOrigin);
-                    identities.Add(this, identity);
-                }
-                return identity;
-            }
+            get { return identity ??= new Identity(PhotonNetwork.AllocateViewId(), PendingOrigin); }
         }
 
         /// <summary>
@@ -195,26 +187,15 @@ namespace Photon.Pun
             ExecuteRpc(methodName, parameters ?? Array.Empty<object>());
         }
 
-        internal static void ResetIdentities()
-        {
-            identities = new ConditionalWeakTable<PhotonView, Identity>();
-            PendingOrigin = null;
-        }
-
         /// <summary>
         /// Makes this view part of the given instantiation, with a fresh view id, unless it already is.
         /// </summary>
         internal void Adopt(ViewOrigin origin)
         {
-            if (identities.TryGetValue(this, out Identity identity))
+            if (identity == null || identity.Origin != origin)
             {
-                if (identity.Origin == origin)
-                {
-                    return;
-                }
-                identities.Remove(this);
+                identity = new Identity(PhotonNetwork.AllocateViewId(), origin);
             }
-            identities.Add(this, new Identity(PhotonNetwork.AllocateViewId(), origin));
         }
 
         /// <summary>
