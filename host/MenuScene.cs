@@ -61,7 +61,7 @@ public static class MenuScene
         s.Screentoggle = Control<Toggle>(m.vidoeP, "Fullscreen");
         s.Screentoggle.isOn = true;
         s.RezDrop = Drop(m.vidoeP, "Resolution");
-        s.TexDrop = Drop(m.vidoeP, "Texture Quality", "Full", "Half", "Quarter", "Eighth");
+        s.TexDrop = Drop(m.vidoeP, "TextureQuality", "Full", "Half", "Quarter", "Eighth");
         s.AADrop = Drop(m.vidoeP, "Anti-aliasing", "Off", "2x", "4x", "8x");
         s.gammaSldier = Slide(m.vidoeP, "Gamma", 0.5f);
         B.Button(m.Video, "Default", m, "VideoDefault");
@@ -113,7 +113,6 @@ public static class MenuScene
         var d = Control<Dropdown>(parent, name);
         d.captionText = B.Text(d.gameObject, "Caption");
         d.AddOptions(new List<string>(options));
-        d.RefreshShownValue();
         return d;
     }
 }

@@ -85,7 +85,7 @@ public class MenuTests
         Assert.Equal(3, Get<Dropdown>("Resolution").options.Count);
         Get<Toggle>("Fullscreen").isOn = false;
         Get<Dropdown>("Resolution").value = 1;
-        Get<Dropdown>("Texture Quality").value = 2;
+        Get<Dropdown>("TextureQuality").value = 2;
         Get<Dropdown>("Anti-aliasing").value = 3;
         Assert.Equal((false, 1600, 900, 2, 8), (Screen.fullScreen, Screen.width, Screen.height, QualitySettings.masterTextureLimit, QualitySettings.antiAliasing));
         Assert.Equal("1600 x 900 @ 60Hz", Host.Find("Resolution/Caption").GetComponent<Text>().text);
@@ -112,7 +112,7 @@ public class MenuTests
         Host.Run("click Options");
         Host.Run("click Load");
         Host.Run("click Video");
-        Assert.Equal((false, 1, 2, 3), (Get<Toggle>("Fullscreen").isOn, Get<Dropdown>("Resolution").value, Get<Dropdown>("Texture Quality").value, Get<Dropdown>("Anti-aliasing").value));
+        Assert.Equal((false, 1, 2, 3), (Get<Toggle>("Fullscreen").isOn, Get<Dropdown>("Resolution").value, Get<Dropdown>("TextureQuality").value, Get<Dropdown>("Anti-aliasing").value));
         Assert.Equal((false, 1600, 2, 8), (Screen.fullScreen, Screen.width, QualitySettings.masterTextureLimit, QualitySettings.antiAliasing));
         Assert.Equal((0.3f, 0.6f), (Volume("Theme"), Volume("Open")));
     }

@@ -121,7 +121,7 @@ namespace UnityEngine.UI
         };
     }
 
-    public class Selectable : Behaviour
+    public class Selectable : MonoBehaviour
     {
         public ColorBlock colors = ColorBlock.defaultColorBlock;
         public Image image;
@@ -187,7 +187,13 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public void AddOptions(List<string> list) => options.AddRange(list.Select(s => new OptionData(s)));
+        public void AddOptions(List<string> list)
+        {
+            options.AddRange(list.Select(s => new OptionData(s)));
+            RefreshShownValue();
+        }
+        // As Unity's: the caption shows the picked option from the first frame, options added in OnEnable included.
+        void Start() => RefreshShownValue();
         public void RefreshShownValue() { if (captionText && current < options.Count) captionText.text = options[current].text; }
     }
 
