@@ -44,14 +44,21 @@ public static class Host
 
     static GameObject Need(string name) => Find(name) ?? throw new ArgumentException("no active object " + name);
 
+    /// <summary>Runs a typed line: commands split by ';' act in turn, then one frame runs if any of them asks
+    /// for it (a `press` and an `other` on one line reach the server in the same frame).</summary>
     public static void Run(string line)
     {
+        if (line.Split(';').Aggregate(false, (frame, command) => Act(command) | frame)) Frames(1);
+    }
+
+    static bool Act(string line)
+    {
         string[] w = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0) return;
+        if (w.Length == 0) return false;
         string arg = w.Length > 1 ? w[1] : "";
         switch (w[0])
         {
-            case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); return;
+            case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); return false;
             case "key": Input.PressKey(Enum.Parse<KeyCode>(arg, true)); break;
             case "axis":
                 int space = arg.LastIndexOf(' ');
@@ -67,11 +74,16 @@ public static class Host
             case "mouse": Input.PressMouse(int.Parse(arg)); break;
             case "hover": Hover(arg); break;
             case "unhover": Hover(null); break;
-            case "seed": UnityEngine.Random.InitState(int.Parse(arg)); return;
-            case "show": Console.Write(Show()); return;
+            case "other":
+                string[] o = arg.Split(' ', 2);
+                Photon.Pun.PhotonNetwork.OtherPlayerJoinOrCreateRoom(o[0], o[1], new Photon.Realtime.RoomOptions { MaxPlayers = 2 });
+                break;
+            case "add": Add(arg); break;
+            case "seed": UnityEngine.Random.InitState(int.Parse(arg)); return false;
+            case "show": Console.Write(Show()); return false;
             default: throw new ArgumentException("unknown command " + w[0]);
         }
-        Frames(1);
+        return true;
     }
 
     /// <summary>Focuses the InputField on that object and sets its text; leaving the field ends the edit. On a
@@ -109,6 +121,17 @@ public static class Host
         try { m.Invoke(target, args); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         return "pressed " + p[0];
+    }
+
+    /// <summary>Puts that game script on a new object in the open scene, as a scene holds it; each field=prefab
+    /// sets that field to the prefab of that name in Resources.</summary>
+    public static void Add(string what)
+    {
+        string[] p = what.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var type = typeof(GameManager).Assembly.GetType(p[0]) ?? throw new ArgumentException("no script " + p[0]);
+        var script = new GameObject(p[0]).AddComponent(type);
+        foreach (var f in p.Skip(1).Select(x => x.Split('=')))
+            type.GetField(f[0]).SetValue(script, Resources.Load<GameObject>(f[1]));
     }
 
     /// <summary>The camera the player looks through: the main camera, else the first active one.</summary>

@@ -1,6 +1,7 @@
 // Scene 1 "Network", the online lobby: NetworkManager with its controls (NickNameField saves the nickname on the
 // end of an edit), RoomMenu filling the room list from the RoomListing prefab, ChatHandler with the lobby chat, and
-// a "Quick Join" button for Launcher. Lobby and NetworkController connect as soon as they start, so they are left out.
+// a "Quick Join" button for Launcher. Lobby and NetworkController connect as soon as they start, so they are left out
+// (`add Lobby` or `add NetworkController` puts one in).
 using UnityEngine;
 using UnityEngine.UI;
 
