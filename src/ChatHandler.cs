@@ -84,8 +84,11 @@ public class ChatHandler : MonoBehaviourPun, IChatClientListener
 
         leaveButton.onClick.AddListener(() =>
       {
-          // Client is null if Connect returned early, so this throws when no chat id is set.
-          Client.Disconnect();
+          // Client is null if Connect returned early, as when no chat id is set.
+          if (Client != null)
+          {
+              Client.Disconnect();
+          }
       });
     }
 

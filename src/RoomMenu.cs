@@ -31,8 +31,13 @@ public class RoomMenu : MonoBehaviourPunCallbacks
             }
             else
             {
-                // Every room not flagged as removed gets a new row, so a room reported again while
-                // still listed is added a second time.
+                // A room reported again while still listed keeps its row, which takes the new info.
+                int index = _Roomlist.FindIndex(x => x.Roominfo.Name == R_info.Name);
+                if (index != -1)
+                {
+                    _Roomlist[index].SetRoom(R_info);
+                    continue;
+                }
                 RoomListing _listing = Instantiate(_Room, r_content);
                 if(_listing != null)
                 {

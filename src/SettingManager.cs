@@ -76,6 +76,7 @@ public class SettingManager : MonoBehaviour
         LoadSounds();
 
         resolutions = Screen.resolutions;
+        RezDrop.options.Clear();
 
         foreach (var res in resolutions)
         {
@@ -89,7 +90,7 @@ public class SettingManager : MonoBehaviour
     public void onScreenToggle()
     {
         Screen.fullScreen = Screentoggle.isOn;
-        Settings._isFullScreen = Screen.fullScreen;
+        Settings._isFullScreen = Screentoggle.isOn;
     }
 
     public void RezChange()

@@ -146,6 +146,7 @@ public class LobbyTests
         Hosted();
         PhotonNetwork.OtherPlayerJoinOrCreateRoom("Eve", "r1", Two);
         PhotonNetwork.OtherPlayerJoinOrCreateRoom("Ada", "r2", Two);
+        PhotonNetwork.OtherPlayerJoinOrCreateRoom("Cal", "r1", Two);
         Host.Frames(3);
         Assert.Equal(new[] { "r1", "r2" }, Rows());
         Assert.Contains("Room: r2", Host.Show());

@@ -83,6 +83,10 @@ public class MenuTests
         Host.Run("click Options");
         Host.Run("click Video");
         Assert.Equal(3, Get<Dropdown>("Resolution").options.Count);
+        var settings = Object.FindObjectOfType<SettingManager>();
+        settings.enabled = false;
+        settings.enabled = true;
+        Assert.Equal(3, Get<Dropdown>("Resolution").options.Count);
         Get<Toggle>("Fullscreen").isOn = false;
         Get<Dropdown>("Resolution").value = 1;
         Get<Dropdown>("TextureQuality").value = 2;
