@@ -130,9 +130,8 @@ public class BaseDriver : MonoBehaviourPun
         if (beingAttacked == true)
         {
             baBar.gameObject.SetActive(true);
-            // Halving runs every frame while attacked, so speed keeps dropping until the attack
-            // ends and spd is restored.
-            agent.speed = agent.speed / 2;
+            // Speed is half of spd while attacked, and spd is restored when the attack ends.
+            agent.speed = spd / 2;
             BAtimer -= Time.deltaTime;
             if (BAtimer < 0)
             {
@@ -359,10 +358,10 @@ public class BaseDriver : MonoBehaviourPun
                     if (gameObject.GetComponent<ResourceDriver>() || gameObject.GetComponent<DefenseDriver>() || gameObject.GetComponent<AttackDriver>())
                     {
                         // Non-traffic drivers step down one route to avoid a waypoint named
-                        // "Leaver"; with Route 0 this becomes -1 and the next index fails.
+                        // "Leaver"; from Route 0 they step up to route 1 when there is one.
                         if (wayPoints.Adjacent[Route].name == "Leaver")
                         {
-                            Route--;
+                            if (Route > 0) { Route--; } else if (wayPoints.Adjacent[1]) { Route++; }
                         }
                     }
                     wayPoints = wayPoints.Adjacent[Route].GetComponent<WayPointScript>();
@@ -384,10 +383,15 @@ public class BaseDriver : MonoBehaviourPun
             Cash += Target.Cash; Target.Cash = 0;
 
             // Copies by the target's array length, so this driver's arrays must be at least as
-            // long.
+            // long. Each carried item moves into the same slot when that slot is empty or holds the
+            // same item; otherwise the target keeps it.
             for (int x = 0; x < Target.itemCarrying.Length; x++)
             {
-                itemCarrying[x] = Target.itemCarrying[x]; itemQuantity[x] = Target.itemQuantity[x]; stolenitemsCount++;
+                if (Target.itemCarrying[x] && (!itemCarrying[x] || itemCarrying[x] == Target.itemCarrying[x]))
+                {
+                    itemCarrying[x] = Target.itemCarrying[x]; itemQuantity[x] += Target.itemQuantity[x]; stolenitemsCount++;
+                    Target.itemCarrying[x] = null; Target.itemQuantity[x] = 0;
+                }
             }
             Chasing = false;
             Instantiate(RobbedEffect, transform.position, Quaternion.identity);

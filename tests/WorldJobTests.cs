@@ -208,6 +208,8 @@ public class WorldJobTests
         Host.Frames(1);
         Assert.True(runner.baBar.gameObject.activeSelf);
         Assert.True(runner.agent.speed < runner.spd);
+        Host.Frames(1);
+        Assert.Equal(runner.spd / 2, runner.agent.speed);
         Assert.Contains("NotificationText: Crusher is attacking Cookie!!!", Screen);
         Host.Wait(1.2f);
         Assert.False(runner);
@@ -452,6 +454,13 @@ public class WorldJobTests
         Assert.Same(W(1), car.wayPoints);
         Assert.False(car.inRoute);
         Assert.Equal(W(1).transform.position, car.agent.destination);
+
+        var runner = Spawn(M.resourceDrivers[0], W(4).transform.position, 1);
+        W(4).Adjacent[0].name = "Leaver";
+        runner.wayPoints = W(4);
+        runner.Route = 0;
+        runner.GotoNextPoint();
+        Assert.Same(W(7), runner.wayPoints);
     }
 
     [Fact]
@@ -493,10 +502,12 @@ public class WorldJobTests
         Touch(first, 0);
         Assert.True(first.Robbed);
         Assert.Equal(300, attacker.Cash);
+        Assert.Equal(new[] { 0, 0, 0 }, first.itemQuantity);
         Touch(second, 0);
         Assert.False(second.Robbed);
         Host.Wait(2.1f);
         Touch(second, 0);
         Assert.True(second.Robbed);
+        Assert.Equal((40, "CHOCOLATECHIP", 3), (attacker.itemQuantity[0], attacker.itemCarrying[0].name, attacker.stolenitemsCount));
     }
 }
