@@ -105,6 +105,7 @@ public class BadCopDriver : BaseDriver, IPunObservable
                     transBar.gameObject.SetActive(false);
                     SuspectedClient = null;
                     IsStopped = false;
+                    SpotReached = false;
                 }
             }
         }
@@ -146,6 +147,9 @@ public class BadCopDriver : BaseDriver, IPunObservable
                 // steps must stay in this order.
                 RaidthisOne.GetComponent<SafeHouse>().pOwner.safeHouse = null;
                 RaidthisOne.GetComponent<SafeHouse>().enabled = false;
+                // The countdown and its bar are reset for the next raid.
+                coptimer = actionTime;
+                transBar.gameObject.SetActive(false);
                 IsStopped = false;
                 SpotReached = false;
                 RaidthisOne = null;

@@ -233,9 +233,14 @@ public class WorldJobTests
         Assert.NotNull(Host.Find("CopsPanel"));
         Assert.InRange(cop.interactionTimer, 14.9f, 15);
         var house = P.safeHouse;
+        var shop = M.AllClients.Where((c, i) => i >= 12 && i != M.ss1 && i != M.ss2).First();
+        cop.transform.position = shop.transform.GetChild(0).position;
+        Run("click InspectButton", "point " + shop.name, "mouse 0", "wait 0.1");
+        Assert.Null(cop.SuspectedClient);
         cop.transform.position = house.transform.GetChild(0).position + new Vector3(6, 0, 0);
         Run("click InspectButton", "point " + house.name, "mouse 0");
         Assert.Same(house.GetComponent<BaseClient>(), cop.SuspectedClient);
+        Assert.Equal(3f, cop.coptimer);
         for (int i = 0; i < 90 && !cop.SpotReached; i++) Host.Frames(1);
         Host.Wait(1);
         Assert.True(cop.IsStopped);
@@ -247,6 +252,7 @@ public class WorldJobTests
         Assert.Null(P.safeHouse);
         Assert.False(house.enabled);
         Assert.Contains("NotificationText: BadCop has Raided Savage's Safe House!!!", Screen);
+        Assert.Equal(3f, cop.coptimer);
 
         var enemy = Spawn(M.attackDrivers[1], cop.transform.position + new Vector3(8, 0, 0), 2);
         Run("click PursueButton", "point " + enemy.name, "mouse 0");
