@@ -37,6 +37,7 @@ public class BaseClient : MonoBehaviourPun
     public bool Selected;
     public bool alive;
     bool once;
+    int[] bandsCut;     // Patience bands already cut in each slot's current order
 
     public int spots;
     void Start()
@@ -84,7 +85,7 @@ public class BaseClient : MonoBehaviourPun
             GetComponent<Rigidbody>().isKinematic = true;
             // The supplier log is only allocated on the first BaseStart, so it holds 20 entries
             // and survives later restarts.
-            once = true; lastSupplier = new int[20];
+            once = true; lastSupplier = new int[20]; bandsCut = new int[patiencetimer.Length];
         }
         alive = true;
     }
@@ -129,31 +130,31 @@ public class BaseClient : MonoBehaviourPun
     }
     /// <summary>
     /// Each band cuts a quarter from quantity and pay once, e.g. 20 becomes 15, then 12, then 9;
-    /// the shared once flag flips each time so a band cannot cut twice.
+    /// bandsCut counts the slot's bands already cut so a band cannot cut twice.
     /// </summary>
     void PatienceCheck(int v)
     {
         if (patiencetimer[v] < 22.5 && patiencetimer[v] > 15f)
         {
-            if (once == true)
+            if (bandsCut[v] < 1)
             {
                 // Integer division means small values stop shrinking: with 3 left, 3/4 is 0 and
                 // nothing is removed.
-                quantity[v] -= quantity[v] / 4; Cash[v] -= Cash[v] / 4; once = false;
+                quantity[v] -= quantity[v] / 4; Cash[v] -= Cash[v] / 4; bandsCut[v] = 1;
             }
         }
         else if (patiencetimer[v] < 15f && patiencetimer[v] > 7.5)
         {
-            if (once == false)
+            if (bandsCut[v] < 2)
             {
-                quantity[v] -= quantity[v] / 4; Cash[v] -= Cash[v] / 4; once = true;
+                quantity[v] -= quantity[v] / 4; Cash[v] -= Cash[v] / 4; bandsCut[v] = 2;
             }
         }
         else if (patiencetimer[v] < 7.5 && patiencetimer[v] > 0f)
         {
-            if (once == true)
+            if (bandsCut[v] < 3)
             {
-                quantity[v] -= quantity[v] / 4; Cash[v] -= Cash[v] / 4; once = false;
+                quantity[v] -= quantity[v] / 4; Cash[v] -= Cash[v] / 4; bandsCut[v] = 3;
             }
         }
     }
@@ -184,7 +185,7 @@ public class BaseClient : MonoBehaviourPun
         maxquantity[v] = Random.Range(15,35);
         quantity[v] = maxquantity[v];
         // 30 seconds of patience; ChangeItem's 31.5 second lifetime outlasts it by 1.5 seconds.
-        patiencetimer[v] = 30;
+        patiencetimer[v] = 30; bandsCut[v] = 0;
         Ready[v] = true;
         itemRequested[v] = Random.Range(0, 7);
         Items a = (Items)itemRequested[v]; ItemNAME[v] = a.ToString();

@@ -72,4 +72,20 @@ public class RuleTests
             Assert.Equal(pay[i], c.Cash[0]);
         }
     }
+
+    [Fact]
+    public void PatienceBandsAreCutAgainForTheNextOrderAndARestartKeepsTheSupplierLog()
+    {
+        var c = OneSpotClient();
+        c.lastSupplier[0] = 1;
+        for (int order = 0; order < 2; order++)
+        {
+            c.NewOrder(0);
+            c.quantity[0] = 20; c.Cash[0] = 2000;
+            foreach (var p in new[] { 20f, 12f, 5f }) { c.patiencetimer[0] = p; c.BaseUpdate(0); }
+            Assert.Equal((9, 844), (c.quantity[0], c.Cash[0]));
+        }
+        c.BaseStart(0);
+        Assert.Equal(1, c.lastSupplier[0]);
+    }
 }
