@@ -148,7 +148,10 @@ public class AIScript : BasePlayer
         {
             // The fastest candidate in range is converted.
             SelectedDriver = ComparingDrivers();
-            RandomCar();
+            if (SelectedDriver)
+            {
+                RandomCar();
+            }
          }
        
     }
@@ -208,9 +211,8 @@ public class AIScript : BasePlayer
                 }
             }
 
-            // ManagerCash is replaced, not added to, so it holds only the cash gathered in this
-            // pass.
-            ManagerCash = bah;
+            // The cash gathered in this pass is added to what earlier passes collected.
+            ManagerCash += bah;
             ManagerScore = delies;
 
         }

@@ -356,6 +356,17 @@ public class WorldJobTests
         Assert.True(driver.Auto);
         Assert.Contains("AICash: $:700", Screen);
         Assert.Contains("AIScore: S:2", Screen);
+        driver.Cash = 300;
+        ai.inputTimer = 0.01f;
+        Host.Frames(2);
+        Assert.Equal(1000, ai.ManagerCash);
+
+        ai.DriverLimit = 3;
+        System.Array.Clear(ai.OptionstoChoose);
+        ai.optionsCount = 1;
+        ai.timer = 0.01f;
+        Host.Frames(1);
+        Assert.Equal((1, 1), (ai.rcount, ai.Drivers.Count));
     }
 
     [Fact]
