@@ -44,17 +44,16 @@ public class GasPack : MonoBehaviourPun, IPunObservable
     {
         if(B.CurrentGas < B.TotalGas)
         {
-            // A car is always filled to TotalGas; e.g. 40 of 100 needs 60, taking the pack from
-            // 300 to 240.
+            // A car is filled to TotalGas as far as the pack's fuel goes; e.g. 40 of 100 needs 60,
+            // taking the pack from 300 to 240. An empty pack fills nothing.
             float neededGas = B.TotalGas - B.CurrentGas;
             if (Fuel > 0)
             {
-                // Fuel is only checked for being above 0, so one fill can take it below zero, and
-                // the car is filled even when the pack is empty.
+                if (neededGas > Fuel) { neededGas = Fuel; }
                 Fuel -= neededGas;
+                B.CurrentGas += neededGas;
+                CarsFueled++;
             }
-            B.CurrentGas += neededGas;
-            CarsFueled++;
 
             if (B.inRoute)
             {

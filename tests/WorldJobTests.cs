@@ -328,6 +328,11 @@ public class WorldJobTests
         car.transform.position = Vector3.zero;
         Host.Frames(1);
         Assert.False(car.Gas);
+        pack.Fuel = 10;
+        car.CurrentGas = 40;
+        Engine.Send(pack, "OnTriggerEnter", car.GetComponent<Collider>());
+        Engine.Send(pack, "OnTriggerEnter", car.GetComponent<Collider>());
+        Assert.Equal((50f, 0f, 2), (car.CurrentGas, pack.Fuel, pack.CarsFueled));
     }
 
     [Fact]
