@@ -123,6 +123,7 @@ public class ResourceDriver : BaseDriver, IPunObservable
                     Arrived = false;
                     TransactionTimer = 5;
                     IsStopped = false;
+                    GotoNextPoint();
                     Instantiate(SaleEffect, transform.position, Quaternion.identity);
                     if (!PlayOnce)
                     {

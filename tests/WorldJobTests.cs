@@ -184,6 +184,7 @@ public class WorldJobTests
         Assert.Contains($"DriverCash: Cash {pay}", Screen);
         Host.Wait(5);
         Assert.False(driver.Arrived);
+        Assert.Equal(driver.wayPoints.transform.position, driver.agent.destination);
         Assert.Contains(Object.FindObjectsOfType<EffectController>(), e => e.name == "SaleEffect(Clone)");
 
         Click(M.AllClients[5]);
