@@ -8,6 +8,7 @@ using UnityEngine.AI;
 public class FrontTrigger : MonoBehaviour
 {
     private BaseDriver ME;
+    private StopLight stopLight;    // The stop light whose trigger this sensor is in
 
     private void OnTriggerEnter(Collider other)
     {
@@ -26,7 +27,7 @@ public class FrontTrigger : MonoBehaviour
             }
             if (other.GetComponent<StopLight>())
             {
-             
+                stopLight = other.GetComponent<StopLight>();
                 // A light's state is read only on entry, so a light that changes while the car is
                 // inside its trigger is not picked up.
                 if(other.GetComponent<StopLight>().Stop)
@@ -59,12 +60,19 @@ public class FrontTrigger : MonoBehaviour
         if (GetComponentInParent<BaseDriver>())
         {
             BaseDriver B = GetComponentInParent<BaseDriver>();
+            if (other.GetComponent<StopLight>() == stopLight)
+            {
+                stopLight = null;
+            }
             if (other.GetComponent<BaseDriver>())
             {
 
-                // Leaving another driver's collider always clears the stop, even if a red light
-                // set it.
-                B.IsStopped = false;
+                // Leaving another driver's collider clears the stop, unless the sensor is at a red
+                // light.
+                if (!stopLight || !stopLight.Stop)
+                {
+                    B.IsStopped = false;
+                }
             }
         }
     }

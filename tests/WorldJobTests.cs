@@ -418,6 +418,8 @@ public class WorldJobTests
         Assert.True(car.inRoute);
         Assert.Equal(target.transform.position, car.moveSpot);
         Assert.True(held.IsStopped);
+        Engine.Send(held.GetComponentInChildren<FrontTrigger>(), "OnTriggerExit", car.GetComponent<Collider>());
+        Assert.True(held.IsStopped);
         float x = held.transform.position.x;
         Host.Wait(4);
         Assert.False(hover.enabled);
