@@ -73,6 +73,7 @@ public class ClientDetection : MonoBehaviourPun
                         // Removing the trigger keeps the same spot from being delivered to twice.
                         Destroy(other.gameObject);
                         Driver.inRoute = false;
+                        break;
                     }
 
                     }
