@@ -623,6 +623,7 @@ public class PlayerScript : BasePlayer, IPunObservable
         if (SelectedDriver)
         {
             SelectedDriver.GetComponent<BaseDriver>().Deselected();
+            SelectedDriver = null;
         }
         // This is true only when D is itself the TrafficDriver or BadCopDriver on its object.
         // Those can be selected by any team and play no selection sound.
