@@ -70,8 +70,8 @@ public class GasStation : MonoBehaviourPun, IPunObservable
         {
             timer -= Time.deltaTime;
         }
-        // Setting timer back to 60 happens inside SpawnPack on the master; a non-master client
-        // keeps timer below 0 and sends the RPC every frame until the synced timer overwrites it.
+        // Setting timer back to 60 happens inside SpawnPack on the master, so only the master asks
+        // for it; a non-master client keeps timer below 0 until the synced timer overwrites it.
         if (timer < 0 || readyNow)
         { 
             if(readyNow)
@@ -82,7 +82,10 @@ public class GasStation : MonoBehaviourPun, IPunObservable
 
             if (photonView)
             {
-                photonView.RPC("SpawnPack", RpcTarget.MasterClient);
+                if (PhotonNetwork.IsMasterClient)
+                {
+                    photonView.RPC("SpawnPack", RpcTarget.MasterClient);
+                }
             }
             else
             {
