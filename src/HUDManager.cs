@@ -902,7 +902,7 @@ public class HUDManager : MonoBehaviourPunCallbacks
         int r = 0;
         for (int k = 0; k < player.Drivers.Count; k++)
         {
-            // Destroyed drivers are skipped, so their deliveries drop out of the displayed score.
+            // Destroyed drivers are skipped, so their deliveries drop out of the shown and stored score.
             if (player.Drivers[k])
             {
                 if (player.Drivers[k].TEAM == 1)
@@ -917,12 +917,12 @@ public class HUDManager : MonoBehaviourPunCallbacks
         }
         if (player.Team == 1)
         {
-            player.ManagerScore += i;
+            player.ManagerScore = i;
             Score.text = i.ToString();
         }
         if (player.Team == 2)
         {
-            player.ManagerScore += r;
+            player.ManagerScore = r;
             Score.text = r.ToString();
         }
     }

@@ -200,17 +200,19 @@ public class SafeHouseCanvas : MonoBehaviour
                 DriverName.text = "";
             }
             Owner.text = Hud.player.Name;
-            // Each pass writes the same value to every label, so after the loop all seven show the
-            // last slot's amount.
+            // Each slot's amount goes to the label of the depot's item in that slot.
             for (int y = 0; y < owner.itemQuant.Length; y++)
             {
-                candy.text = owner.itemQuant[y].ToString();
-                peanut.text = owner.itemQuant[y].ToString();
-                chocolate.text = owner.itemQuant[y].ToString();
-                banana.text = owner.itemQuant[y].ToString();
-                sugar.text = owner.itemQuant[y].ToString();
-                oats.text = owner.itemQuant[y].ToString();
-                sandwich.text = owner.itemQuant[y].ToString();
+                switch (owner.Items[y].type)
+                {
+                    case Items.CANDY: candy.text = owner.itemQuant[y].ToString(); break;
+                    case Items.PEANUTBUTTER: peanut.text = owner.itemQuant[y].ToString(); break;
+                    case Items.CHOCOLATECHIP: chocolate.text = owner.itemQuant[y].ToString(); break;
+                    case Items.BANANA: banana.text = owner.itemQuant[y].ToString(); break;
+                    case Items.SUGAR: sugar.text = owner.itemQuant[y].ToString(); break;
+                    case Items.OATMEAL: oats.text = owner.itemQuant[y].ToString(); break;
+                    case Items.SANDWICH: sandwich.text = owner.itemQuant[y].ToString(); break;
+                }
             }
 
 

@@ -535,4 +535,17 @@ public class WorldJobTests
         Assert.True(second.Robbed);
         Assert.Equal((40, "CHOCOLATECHIP", 3), (attacker.itemQuantity[0], attacker.itemCarrying[0].name, attacker.stolenitemsCount));
     }
+
+    [Fact]
+    public void J12_J21_ScoreIsTheDeliveriesMadeAndEachDepotLabelShowsItsOwnItem()
+    {
+        Start(1, 0.1f);
+        Convert<ResourceDriver>(0, "R").Deliveries = 2;
+        Host.Frames(3);
+        Assert.Equal(2, P.ManagerScore);
+        P.safeHouse.itemQuant[0] = 40;
+        Run("press HUDManager.ActivateSafeHousePanel");
+        Assert.Contains("StockChocolateChip: 40", Screen);
+        Assert.Contains("StockBanana: 100", Screen);
+    }
 }
