@@ -293,12 +293,13 @@ public class HUDManager : MonoBehaviourPunCallbacks
         {
             Cantdothat.text = "CANNOT CONFIRM PURCHASE!";
             Cantdothat.color = Color.red;
-            // The banner counts down only while it is visible. Once it hides, the timer stays
-            // negative until something resets it.
+            // The banner counts down only while it is visible. When it hides, the shared timer
+            // goes back to hudStart's 2 seconds, so the next notification gets its full time.
             timer -= Time.deltaTime;
             if (timer < 0)
             {
                 CantDoThat.SetActive(false);
+                timer = 2f;
             }
 
         }
@@ -366,8 +367,8 @@ public class HUDManager : MonoBehaviourPunCallbacks
             if (timer < 0)
             {
                 // After the first message, the next ones wait 1.5 seconds. The first uses whatever
-                // the timer was last set to, 2 seconds from hudStart or 3 seconds after a failed
-                // purchase.
+                // the timer was last set to, 2 seconds from hudStart or after the failed-purchase
+                // banner hides, or 3 seconds while that banner shows.
                 timer = 1.5f;
                 N.combatLog.RemoveAt(N.ActiveMessage);
                 notified = false;

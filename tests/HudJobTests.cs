@@ -307,4 +307,18 @@ public class HudJobTests
         Assert.NotNull(GameObject.Find("AI(Clone)"));
         Assert.Contains("TypedText: See", Host.Show());
     }
+
+    [Fact]
+    public void J19_J24_ANotificationAfterTheUpgradeBannerHidStaysOnScreen()
+    {
+        Start();
+        Convert("R");
+        P.ManagerCash = 0;
+        Host.Press("HUDManager.SpeedUpgrade");
+        Host.Wait(3.2f);
+        Assert.False(On("CantDoThat"));
+        Manager.Instance.notifications.PermaLogAdd("Raider", "Cookie", 1);
+        Host.Wait(1);
+        Assert.Contains("NotificationText: Raider is attacking Cookie!!!", Host.Show());
+    }
 }
