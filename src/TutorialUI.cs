@@ -360,16 +360,16 @@ public class TutorialUI : MonoBehaviour
         this.STEPS += 1;
     }
     /// <summary>
-    /// Decrements before dispatching, unlike NextButton: from STEPS 5 it runs case 4 and leaves
-    /// STEPS at 4.
+    /// Steps back past the step on screen, then leaves STEPS one past the step shown, as
+    /// NextButton does: from STEPS 5 (case 4 showing) it runs case 3 and leaves STEPS at 4.
     /// </summary>
     public void BackButton()
     {
         StopAllCoroutines();
-        this.STEPS -= 1;
+        this.STEPS -= 2;
         TutUpdate();
         Step(STEPS);
-        
+        this.STEPS += 1;
     }
     /// <summary>
     /// Types INSTRUCTIONS one character at a time and shows ColoredTextWords only at the end.

@@ -275,9 +275,9 @@ public class HudJobTests
         Assert.Equal(1, t.STEPS);
         Run("mouse 1", "wait 1.5");
         Assert.Contains("TypedText: Move with WASD and Q/E to go up/down", Host.Show());
-        Run("press TutorialUI.BackButton", "press TutorialUI.BackButton", "wait 2");
+        Run("press TutorialUI.BackButton", "wait 2");
         Assert.Contains("TypedText: Toggle controlling your camera by RIGHT CLICKING", Host.Show());
-        Run("click TutorialNext", "click TutorialNext", "click TutorialNext");
+        Run("click TutorialNext", "click TutorialNext");
         Assert.Equal(2, t.STEPS);
 
         // step 2: three resource drivers; the arrow points at RESOURCE while a car is selected
