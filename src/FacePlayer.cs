@@ -26,9 +26,9 @@ public class FacePlayer : MonoBehaviourPun
                 Manager.Instance.SetP1City(CityID);
             }
 
-            // This compares the locally held cities right after the RPC is sent, so it can still
-            // see the values from before the master applies the new choice.
-            if (Manager.Instance.p1city == Manager.Instance.p2city)
+            // The RPC may not have reached the master yet, so the new choice is compared itself
+            // rather than the locally held p1city.
+            if (CityID == Manager.Instance.p2city)
             {
                 // Quick start only fires when the manager has a network view; offline, matching
                 // cities start nothing here.
@@ -47,7 +47,7 @@ public class FacePlayer : MonoBehaviourPun
             }
             else
                 Manager.Instance.SetP2City(CityID);
-            if (Manager.Instance.p1city == Manager.Instance.p2city)
+            if (Manager.Instance.p1city == CityID)
             {
                 if (Manager.Instance.photonView)
                 {

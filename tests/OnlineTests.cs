@@ -185,4 +185,20 @@ public class OnlineTests
             M.GasStation, M.GasStation.currentGasPack, M.tDrivers[0].DeathEffect.GetComponent<EffectController>() })
             RoundTrip(c);
     }
+
+    [Fact]
+    public void J27_AJoinedPlayersBillboardStartsOnlyTheCityBothChose()
+    {
+        Play.Scene("Menu");
+        Run("press GameMenus.LoadOnline", "wait 1", "type NickNameField Bob", "press NetworkManager.OnHost", "wait 1", "other Eve r1",
+            "wait 1", "type RoomNameField r1", "press NetworkManager.OnClickJoin", "wait 2", "add GameSetupController player=PlayerObject");
+        Assert.False(PhotonNetwork.IsMasterClient);
+        Object.FindObjectOfType<PlayerScript>().Team = 2; // as the master's CreatePlayer numbers the second player
+        Host.Frames(1);
+        M.Look[1].PlayerChoice();
+        Assert.Equal(0, M.activeCity); // Eve (team 1) still holds city 0
+        M.p1city = 1; // Eve's choice, as the master's state reaches this client
+        M.Look[1].PlayerChoice();
+        Assert.Equal(1, M.activeCity);
+    }
 }
