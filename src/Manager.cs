@@ -116,7 +116,7 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
 
             PhotonNetwork.SendRate = 30;
             PhotonNetwork.SerializationRate = 30;
-            photonView.RPC("CreatePlayer", RpcTarget.All);
+            photonView.RPC("CreatePlayer", RpcTarget.AllBuffered);
 
             
 
