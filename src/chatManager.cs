@@ -74,6 +74,7 @@ public class chatManager : MonoBehaviourPun, IPunObservable
             {
 
                 PV.RPC("ReceiveMess", RpcTarget.AllBuffered, Message);
+                Sendingmessage = false;
 
             }
         }
@@ -105,6 +106,7 @@ public class chatManager : MonoBehaviourPun, IPunObservable
         IS_chatLog_A = false;
 
         ChatPanel.gameObject.SetActive(IS_chatLog_A);
+        CombatPanel.gameObject.SetActive(IS_comLog_A);
 
     }
     void Update()
@@ -141,6 +143,9 @@ public class chatManager : MonoBehaviourPun, IPunObservable
 	
 	private void ListCombatMessages()
 	{
+		for (int i = CombatContainer.childCount - 1; i >= 0; i--) {
+			Destroy(CombatContainer.GetChild(i).gameObject);
+		}
 		foreach (var _notification in CombatMessges)
 		{
 			Transform messageObject = Instantiate(ChatPrefab, CombatContainer).transform.GetChild(1);

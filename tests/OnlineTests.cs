@@ -201,4 +201,22 @@ public class OnlineTests
         M.Look[1].PlayerChoice();
         Assert.Equal(1, M.activeCity);
     }
+
+    class Echo : MonoBehaviour { public int n; [PunRPC] void ReceiveMess(string m) => n++; }
+
+    [Fact]
+    public void J30_HeldReturnEchoesTheMessageOnceAndTheCombatLogShowsEachEntryOnce()
+    {
+        Match();
+        var echo = P.gameObject.AddComponent<Echo>();
+        Run("type ChatInput hello all", "key Return", "key Return", "key Return");
+        Assert.Equal(1, echo.n);
+        var chat = P.GetComponent<chatManager>();
+        chat.CombatMessges.Add("Raider is attacking Cookie!!!");
+        chat.onCombat();
+        chat.onCombat();
+        Host.Frames(1);
+        Assert.True(chat.CombatPanel.activeSelf);
+        Assert.Single(Host.Show().Split('\n'), l => l.StartsWith("LogText: Raider"));
+    }
 }
