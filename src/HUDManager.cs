@@ -391,12 +391,11 @@ public class HUDManager : MonoBehaviourPunCallbacks
 
             if (player.Drivers.Contains(D))
             {
-                // The slot is turned on before the null check. A destroyed entry lights up the
-                // current slot without advancing j, and the next live driver then reuses that
-                // slot.
-                Driversbuttons[j].gameObject.SetActive(true);
+                // Only a live driver turns its slot on, so a destroyed entry lights up no slot
+                // and the next live driver takes the same slot.
                 if (D)
                 {
+                    Driversbuttons[j].gameObject.SetActive(true);
                     if (D.gameObject.GetComponent<ResourceDriver>())
                     {
                         Driversbuttons[j].image.sprite = this.GetComponent<ButtonImage>().Sprites[7];

@@ -160,7 +160,7 @@ public class SafeHouseCanvas : MonoBehaviour
                     // end of type of items for loop
                 }
                 // end of item carrying for loop
-                if (offset == 3)
+                if (offset > 0)
                 {
                     owner.Driver.itemCarrying[0] = null;
                     owner.Driver.itemCarrying[1] = null;

@@ -416,7 +416,7 @@ public class TutorialUI : MonoBehaviour
         int count = Manager.Instance.AllClients[c].spots;
         for (int i = 0; i < count; ++i)
         {
-            Manager.Instance.AllClients[c].TimerStart(i, 4);
+            Manager.Instance.AllClients[c].TimerStart(i, (int)t);
         }
     }
 
@@ -736,6 +736,9 @@ public class TutorialUI : MonoBehaviour
                 break;
             case 22:
                 Step23();
+                break;
+            case 23:
+                Step24();
                 break;
             default:
                 break;

@@ -187,7 +187,7 @@ public class chatManager : MonoBehaviourPun, IPunObservable
     }
     [PunRPC]
     void ReceiveMess(string mess) {
-        mess = Message;
+        Message = mess;
         ChatText.text = mess;
     }
 
