@@ -70,8 +70,8 @@ public class ChatHandler : MonoBehaviourPun, IChatClientListener
     }
     void HandleLogin()
     {
-        var CM_CUSTOM = transform.Find("CustomMatchmakingMenu/Loading");
-        var customMatchmakingButton = CM_CUSTOM.GetComponent<Button>();
+        var loading = transform.Find("CustomMatchmakingMenu/Loading");
+        var customMatchmakingButton = loading.GetComponent<Button>();
 
         // Chat connects when the matchmaking button is pressed, not at start.
         customMatchmakingButton.onClick.AddListener(Connect);

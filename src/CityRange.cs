@@ -11,11 +11,10 @@ public class CityRange : MonoBehaviour
     void Start()
     {
         
-        Vector3 neush = new Vector3(1,0,1);
         // Child order is assumed: child 0 holds the houses and child 3 the devices.
         Houses = transform.GetChild(0).gameObject;
         Devices = transform.GetChild(3).gameObject;
-        Houses.transform.localScale = neush;
+        Houses.transform.localScale = ZeroScale;
         
 
     }

@@ -3,7 +3,7 @@ using Photon.Pun;
 
 public class Launcher : MonoBehaviour
 {
-    private string _GV = "1";
+    private string gameVersion = "1";
     private void Awake()
     {
         PhotonNetwork.AutomaticallySyncScene = true;
@@ -22,7 +22,7 @@ public class Launcher : MonoBehaviour
             PhotonNetwork.JoinRandomRoom();
             return;
         }
-        PhotonNetwork.GameVersion = _GV;
+        PhotonNetwork.GameVersion = gameVersion;
         PhotonNetwork.ConnectUsingSettings();
     }
     // Update is called once per frame

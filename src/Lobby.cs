@@ -12,7 +12,7 @@ public class Lobby : MonoBehaviourPunCallbacks
 
 
 
-    private NetworkManager Nw;
+    private NetworkManager networkManager;
 
     private void Awake()
     {
@@ -24,7 +24,7 @@ public class Lobby : MonoBehaviourPunCallbacks
     // Start is called before the first frame update
     void Start()
     {
-        Nw = NetworkManager.NetMan;
+        networkManager = NetworkManager.NetMan;
         PhotonNetwork.ConnectUsingSettings();
 
     }
@@ -32,7 +32,7 @@ public class Lobby : MonoBehaviourPunCallbacks
     public void OnConnectToMaster() {
         Debug.Log("click");
         PhotonNetwork.OfflineMode = false;
-        PhotonNetwork.NickName = Nw.NickNameField.text;  
+        PhotonNetwork.NickName = networkManager.NickNameField.text;  
         PhotonNetwork.AutomaticallySyncScene = true;
         PhotonNetwork.GameVersion = "v1.0";
         PhotonNetwork.ConnectUsingSettings();

@@ -15,14 +15,14 @@ public class PlayerNameInputField : MonoBehaviour
     {
         // Without a saved name the nickname is set to the empty string.
         string defaultName = string.Empty;
-        InputField _inputField = GetComponent<InputField>();
+        InputField inputField = GetComponent<InputField>();
 
-        if(_inputField != null)
+        if(inputField != null)
         {
             if (PlayerPrefs.HasKey(PlayerNamePrefKey))
             {
                 defaultName = PlayerPrefs.GetString(PlayerNamePrefKey);
-                _inputField.text = defaultName;
+                inputField.text = defaultName;
             }
         }
         PhotonNetwork.NickName = defaultName;

@@ -13,10 +13,10 @@ public class RoomListing : MonoBehaviour
     
     public RoomInfo Roominfo { get; private set; }
 
-    public void SetRoom(RoomInfo R_Info)
+    public void SetRoom(RoomInfo info)
     {
-        Roominfo = R_Info;
-        r_Text.text = R_Info.Name;
+        Roominfo = info;
+        r_Text.text = info.Name;
     }
 
 }

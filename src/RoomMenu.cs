@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class RoomMenu : MonoBehaviourPunCallbacks
 {
-    private List<RoomListing> _Roomlist = new List<RoomListing>();
+    private List<RoomListing> _listings = new List<RoomListing>();
     [SerializeField]
     private Transform r_content ;
     [SerializeField]
@@ -16,33 +16,33 @@ public class RoomMenu : MonoBehaviourPunCallbacks
     /// </summary>
     public override void OnRoomListUpdate(List<RoomInfo> roomList)
     {
-        foreach (RoomInfo R_info in roomList)
+        foreach (RoomInfo info in roomList)
         {
-            if(R_info.RemovedFromList)
+            if(info.RemovedFromList)
             {
                 // Rows are matched by room name; a removed room with no row gives -1 and is
                 // skipped.
-                int index = _Roomlist.FindIndex(x => x.Roominfo.Name == R_info.Name);
+                int index = _listings.FindIndex(x => x.Roominfo.Name == info.Name);
                 if (index != -1)
                 {
-                    Destroy(_Roomlist[index].gameObject);
-                    _Roomlist.RemoveAt(index);
+                    Destroy(_listings[index].gameObject);
+                    _listings.RemoveAt(index);
                 }
             }
             else
             {
                 // A room reported again while still listed keeps its row, which takes the new info.
-                int index = _Roomlist.FindIndex(x => x.Roominfo.Name == R_info.Name);
+                int index = _listings.FindIndex(x => x.Roominfo.Name == info.Name);
                 if (index != -1)
                 {
-                    _Roomlist[index].SetRoom(R_info);
+                    _listings[index].SetRoom(info);
                     continue;
                 }
-                RoomListing _listing = Instantiate(_Room, r_content);
-                if(_listing != null)
+                RoomListing listing = Instantiate(_Room, r_content);
+                if(listing != null)
                 {
-                    _listing.SetRoom(R_info);
-                    _Roomlist.Add(_listing);
+                    listing.SetRoom(info);
+                    _listings.Add(listing);
                 }
             }
         }

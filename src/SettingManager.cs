@@ -108,20 +108,20 @@ public class SettingManager : MonoBehaviour
     {
         if (sounds)
         {
-            var sonum = sounds.transform.childCount;
+            var count = sounds.transform.childCount;
 
-            MasterSource = new AudioSource[sonum];
-            SfxSource = new AudioSource[sonum-1];
-            for (int i=0;i<sonum;i++)
+            MasterSource = new AudioSource[count];
+            SfxSource = new AudioSource[count-1];
+            for (int i=0;i<count;i++)
             {
                 MasterSource[i] = sounds.transform.GetChild(i).GetComponent<AudioSource>();
-                if (i < sonum-1)
+                if (i < count-1)
                 {
                     SfxSource[i] = sounds.transform.GetChild(i).GetComponent<AudioSource>();
                 }
 
             }
-            MusicSource = MasterSource[sonum-1];
+            MusicSource = MasterSource[count-1];
         }
     }
 
