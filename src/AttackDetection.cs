@@ -50,31 +50,31 @@ public class AttackDetection : MonoBehaviour
             // Resource drivers can be threatened by attackers and either cop type.
             if (this.GetComponentInParent<ResourceDriver>())
             {
-                ResourceDriver _drivertocheck = this.GetComponentInParent<ResourceDriver>();
+                ResourceDriver driver = this.GetComponentInParent<ResourceDriver>();
                 if (other.GetComponentInParent<AttackDriver>())
                 {
-                    AttackDriver _OtherAttackfunction = other.GetComponentInParent<AttackDriver>();
+                    AttackDriver attacker = other.GetComponentInParent<AttackDriver>();
                     // The other collider itself must carry ClientDetection; overlapping any other
                     // collider on the enemy does not count.
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherAttackfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherBadcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherGoodcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
             }
@@ -83,52 +83,52 @@ public class AttackDetection : MonoBehaviour
             // attackers.
             if (this.GetComponentInParent<AttackDriver>())
             {
-                AttackDriver _drivertocheck = this.GetComponentInParent<AttackDriver>();
+                AttackDriver driver = this.GetComponentInParent<AttackDriver>();
                 if (other.GetComponentInParent<DefenseDriver>())
                 {
-                    DefenseDriver _OtherDefensefunction = other.GetComponentInParent<DefenseDriver>();
+                    DefenseDriver attacker = other.GetComponentInParent<DefenseDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherDefensefunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherBadcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
 
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherGoodcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
             }
             // Defenders are threatened only by the two cop types.
             if (this.GetComponentInParent<DefenseDriver>())
             {
-                DefenseDriver _drivertocheck = this.GetComponentInParent<DefenseDriver>();
+                DefenseDriver driver = this.GetComponentInParent<DefenseDriver>();
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherBadcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
 
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherGoodcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
             }
@@ -140,80 +140,80 @@ public class AttackDetection : MonoBehaviour
         {
             if (this.GetComponentInParent<ResourceDriver>())
             {
-                ResourceDriver _drivertocheck = this.GetComponentInParent<ResourceDriver>();
+                ResourceDriver driver = this.GetComponentInParent<ResourceDriver>();
                 if (other.GetComponentInParent<AttackDriver>())
                 {
-                    AttackDriver _OtherAttackfunction = other.GetComponentInParent<AttackDriver>();
+                    AttackDriver attacker = other.GetComponentInParent<AttackDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherAttackfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherBadcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherGoodcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
             }
 
             if (this.GetComponentInParent<AttackDriver>())
             {
-                AttackDriver _drivertocheck = this.GetComponentInParent<AttackDriver>();
+                AttackDriver driver = this.GetComponentInParent<AttackDriver>();
                 if (other.GetComponentInParent<DefenseDriver>())
                 {
-                    DefenseDriver _OtherDefensefunction = other.GetComponentInParent<DefenseDriver>();
+                    DefenseDriver attacker = other.GetComponentInParent<DefenseDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherDefensefunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherBadcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
 
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherGoodcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
             }
             if (this.GetComponentInParent<DefenseDriver>())
             {
-                DefenseDriver _drivertocheck = this.GetComponentInParent<DefenseDriver>();
+                DefenseDriver driver = this.GetComponentInParent<DefenseDriver>();
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherBadcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
 
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
                     if (other.GetComponent<ClientDetection>())
                     {
-                        UnderAttack(_OtherGoodcopfunction, _drivertocheck);
+                        UnderAttack(attacker, driver);
                     }
                 }
             }
@@ -221,20 +221,20 @@ public class AttackDetection : MonoBehaviour
     }
 
     /// <summary>
-    /// O is the intruding driver and P the driver that owns this sensor; same-team overlaps are
-    /// ignored.
+    /// attacker is the intruding driver and victim the driver that owns this sensor; same-team
+    /// overlaps are ignored.
     /// </summary>
-    private void UnderAttack(BaseDriver O, BaseDriver P)
+    private void UnderAttack(BaseDriver attacker, BaseDriver victim)
     {
-        if (O.TEAM != P.TEAM)
+        if (attacker.TEAM != victim.TEAM)
         {
             // Set on every call during the overlap, while the log entry below is rate-limited.
-            P.IsBeingAttacked(true);
+            victim.IsBeingAttacked(true);
             if (!Once)
             {
                 // The final 1 is passed through to PermaLogAdd unchanged; Raid passes 4 for a
                 // raid.
-                Manager.Instance.notifications.PermaLogAdd(O.Name, P.Name, 1);
+                Manager.Instance.notifications.PermaLogAdd(attacker.Name, victim.Name, 1);
                 Once = true;
                 // Six seconds before another log entry may be written for this sensor, unless an
                 // exit clears Once sooner.
@@ -253,17 +253,17 @@ public class AttackDetection : MonoBehaviour
         {
             if (this.GetComponentInParent<ResourceDriver>())
             {
-                ResourceDriver _drivertocheck = this.GetComponentInParent<ResourceDriver>();
+                ResourceDriver driver = this.GetComponentInParent<ResourceDriver>();
                 if (other.GetComponentInParent<AttackDriver>())
                 {
-                    AttackDriver _OtherAttackfunction = other.GetComponentInParent<AttackDriver>();
+                    AttackDriver attacker = other.GetComponentInParent<AttackDriver>();
                     // Team is compared against ME, the parent BaseDriver cached in Start, rather
                     // than against the specific driver type found above.
-                    if (other.GetComponent<ClientDetection>() && _OtherAttackfunction.TEAM != ME.TEAM)
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
                         // Clears on any single enemy leaving, even if another enemy still
                         // overlaps; the next OnTriggerStay sets it again.
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -272,10 +272,10 @@ public class AttackDetection : MonoBehaviour
                 }
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherBadcopfunction.TEAM != ME.TEAM)
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -284,10 +284,10 @@ public class AttackDetection : MonoBehaviour
                 }
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherGoodcopfunction.TEAM != ME.TEAM)
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -298,13 +298,13 @@ public class AttackDetection : MonoBehaviour
 
             if (this.GetComponentInParent<AttackDriver>())
             {
-                AttackDriver _drivertocheck = this.GetComponentInParent<AttackDriver>();
+                AttackDriver driver = this.GetComponentInParent<AttackDriver>();
                 if (other.GetComponentInParent<DefenseDriver>())
                 {
-                    DefenseDriver _OtherDefensefunction = other.GetComponentInParent<DefenseDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherDefensefunction.TEAM != ME.TEAM)
+                    DefenseDriver attacker = other.GetComponentInParent<DefenseDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -313,10 +313,10 @@ public class AttackDetection : MonoBehaviour
                 }
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherBadcopfunction.TEAM != ME.TEAM)
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -326,10 +326,10 @@ public class AttackDetection : MonoBehaviour
 
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherGoodcopfunction.TEAM != ME.TEAM)
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -340,13 +340,13 @@ public class AttackDetection : MonoBehaviour
 
             if (this.GetComponentInParent<DefenseDriver>())
             {
-                DefenseDriver _drivertocheck = this.GetComponentInParent<DefenseDriver>();
+                DefenseDriver driver = this.GetComponentInParent<DefenseDriver>();
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherBadcopfunction.TEAM != ME.TEAM)
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -356,10 +356,10 @@ public class AttackDetection : MonoBehaviour
 
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherGoodcopfunction.TEAM != ME.TEAM)
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -374,13 +374,13 @@ public class AttackDetection : MonoBehaviour
         {
             if (this.GetComponentInParent<ResourceDriver>())
             {
-                ResourceDriver _drivertocheck = this.GetComponentInParent<ResourceDriver>();
+                ResourceDriver driver = this.GetComponentInParent<ResourceDriver>();
                 if (other.GetComponentInParent<AttackDriver>())
                 {
-                    AttackDriver _OtherAttackfunction = other.GetComponentInParent<AttackDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherAttackfunction.TEAM != ME.TEAM)
+                    AttackDriver attacker = other.GetComponentInParent<AttackDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -389,10 +389,10 @@ public class AttackDetection : MonoBehaviour
                 }
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherBadcopfunction.TEAM != ME.TEAM)
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -401,10 +401,10 @@ public class AttackDetection : MonoBehaviour
                 }
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherGoodcopfunction.TEAM != ME.TEAM)
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -415,13 +415,13 @@ public class AttackDetection : MonoBehaviour
 
             if (this.GetComponentInParent<AttackDriver>())
             {
-                AttackDriver _drivertocheck = this.GetComponentInParent<AttackDriver>();
+                AttackDriver driver = this.GetComponentInParent<AttackDriver>();
                 if (other.GetComponentInParent<DefenseDriver>())
                 {
-                    DefenseDriver _OtherDefensefunction = other.GetComponentInParent<DefenseDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherDefensefunction.TEAM != ME.TEAM)
+                    DefenseDriver attacker = other.GetComponentInParent<DefenseDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -430,10 +430,10 @@ public class AttackDetection : MonoBehaviour
                 }
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherBadcopfunction.TEAM != ME.TEAM)
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -443,10 +443,10 @@ public class AttackDetection : MonoBehaviour
 
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherGoodcopfunction.TEAM != ME.TEAM)
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -457,13 +457,13 @@ public class AttackDetection : MonoBehaviour
 
             if (this.GetComponentInParent<DefenseDriver>())
             {
-                DefenseDriver _drivertocheck = this.GetComponentInParent<DefenseDriver>();
+                DefenseDriver driver = this.GetComponentInParent<DefenseDriver>();
                 if (other.GetComponentInParent<BadCopDriver>())
                 {
-                    BadCopDriver _OtherBadcopfunction = other.GetComponentInParent<BadCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherBadcopfunction.TEAM != ME.TEAM)
+                    BadCopDriver attacker = other.GetComponentInParent<BadCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;
@@ -473,10 +473,10 @@ public class AttackDetection : MonoBehaviour
 
                 if (other.GetComponentInParent<GoodCopDriver>())
                 {
-                    GoodCopDriver _OtherGoodcopfunction = other.GetComponentInParent<GoodCopDriver>();
-                    if (other.GetComponent<ClientDetection>() && _OtherGoodcopfunction.TEAM != ME.TEAM)
+                    GoodCopDriver attacker = other.GetComponentInParent<GoodCopDriver>();
+                    if (other.GetComponent<ClientDetection>() && attacker.TEAM != ME.TEAM)
                     {
-                        _drivertocheck.IsBeingAttacked(false);
+                        driver.IsBeingAttacked(false);
                         if (Once)
                         {
                             Once = false;

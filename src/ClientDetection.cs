@@ -86,14 +86,14 @@ public class ClientDetection : MonoBehaviourPun
 
 
     }
-    void Attack(BaseDriver R, BaseDriver A)
+    void Attack(BaseDriver victim, BaseDriver attacker)
     {
 
         // A robbery needs the victim's BAtimer at exactly 0, the victim not already robbed, a
         // different team, and this detector off cooldown.
-        if (R.BAtimer == 0 && !R.Robbed && R.TEAM !=A.TEAM && !once)
+        if (victim.BAtimer == 0 && !victim.Robbed && victim.TEAM !=attacker.TEAM && !once)
         {
-            A.Robbing();
+            attacker.Robbing();
             once = true;
             timer = 2;
 
@@ -114,42 +114,42 @@ public class ClientDetection : MonoBehaviourPun
         // rob any driver.
         if (GetComponentInParent<AttackDriver>())
         {
-            AttackDriver AtDriver = GetComponentInParent<AttackDriver>();
+            AttackDriver attacker = GetComponentInParent<AttackDriver>();
             // Resource
                 if (other.GetComponent<AttackDetection>() && other.GetComponentInParent<ResourceDriver>() )
                 {
-                    ResourceDriver R = other.GetComponentInParent<ResourceDriver>();
-                    Attack(R, AtDriver);
+                    ResourceDriver victim = other.GetComponentInParent<ResourceDriver>();
+                    Attack(victim, attacker);
 
                 }
             }
             if (GetComponentInParent<DefenseDriver>())
             {
-                DefenseDriver AtDriver = GetComponentInParent<DefenseDriver>();
+                DefenseDriver attacker = GetComponentInParent<DefenseDriver>();
                 if (other.GetComponent<AttackDetection>() && other.GetComponentInParent<AttackDriver>())
                 {
-                    AttackDriver R = other.GetComponentInParent<AttackDriver>();
-                    Attack(R, AtDriver);
+                    AttackDriver victim = other.GetComponentInParent<AttackDriver>();
+                    Attack(victim, attacker);
 
                 }
             }
             if (GetComponentInParent<BadCopDriver>())
             {
-                BadCopDriver AtDriver = GetComponentInParent<BadCopDriver>();
+                BadCopDriver attacker = GetComponentInParent<BadCopDriver>();
                 if (other.GetComponent<AttackDetection>() && other.GetComponentInParent<BaseDriver>())
                 {
-                    BaseDriver R = other.GetComponentInParent<BaseDriver>();
-                    Attack(R, AtDriver);
+                    BaseDriver victim = other.GetComponentInParent<BaseDriver>();
+                    Attack(victim, attacker);
 
                 }
                 }
                 if (GetComponentInParent<GoodCopDriver>())
             {
-                GoodCopDriver AtDriver = GetComponentInParent<GoodCopDriver>();
+                GoodCopDriver attacker = GetComponentInParent<GoodCopDriver>();
                 if (other.GetComponent<AttackDetection>() && other.GetComponentInParent<BaseDriver>())
                 {
-                    BaseDriver R = other.GetComponentInParent<BaseDriver>();
-                    Attack(R, AtDriver);
+                    BaseDriver victim = other.GetComponentInParent<BaseDriver>();
+                    Attack(victim, attacker);
 
                 }
             }
@@ -160,41 +160,41 @@ public class ClientDetection : MonoBehaviourPun
         {
             if (GetComponentInParent<AttackDriver>())
             {
-                AttackDriver AtDriver = GetComponentInParent<AttackDriver>();
+                AttackDriver attacker = GetComponentInParent<AttackDriver>();
                 if (other.GetComponent<AttackDetection>() && other.GetComponentInParent<ResourceDriver>())
                 {
-                    ResourceDriver R = other.GetComponentInParent<ResourceDriver>();
-                    Attack(R, AtDriver);
+                    ResourceDriver victim = other.GetComponentInParent<ResourceDriver>();
+                    Attack(victim, attacker);
 
                 }
             }
             if (GetComponentInParent<DefenseDriver>())
             {
-                DefenseDriver AtDriver = GetComponentInParent<DefenseDriver>();
+                DefenseDriver attacker = GetComponentInParent<DefenseDriver>();
                 if (other.GetComponent<AttackDetection>() && other.GetComponentInParent<AttackDriver>())
                 {
-                    AttackDriver R = other.GetComponentInParent<AttackDriver>();
-                    Attack(R, AtDriver);
+                    AttackDriver victim = other.GetComponentInParent<AttackDriver>();
+                    Attack(victim, attacker);
 
                 }
             }
             if (GetComponentInParent<BadCopDriver>())
             {
-                BadCopDriver AtDriver = GetComponentInParent<BadCopDriver>();
+                BadCopDriver attacker = GetComponentInParent<BadCopDriver>();
                 if (other.GetComponent<AttackDetection>() && other.GetComponentInParent<BaseDriver>())
                 {
-                    BaseDriver R = other.GetComponentInParent<BaseDriver>();
-                    Attack(R, AtDriver);
+                    BaseDriver victim = other.GetComponentInParent<BaseDriver>();
+                    Attack(victim, attacker);
 
                 }
             }
             if (GetComponentInParent<GoodCopDriver>())
             {
-                GoodCopDriver AtDriver = GetComponentInParent<GoodCopDriver>();
+                GoodCopDriver attacker = GetComponentInParent<GoodCopDriver>();
                 if (other.GetComponent<AttackDetection>() && other.GetComponentInParent<BaseDriver>())
                 {
-                    BaseDriver R = other.GetComponentInParent<BaseDriver>();
-                    Attack(R, AtDriver);
+                    BaseDriver victim = other.GetComponentInParent<BaseDriver>();
+                    Attack(victim, attacker);
 
                 }
             }

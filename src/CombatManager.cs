@@ -9,19 +9,19 @@ public class CombatManager : MonoBehaviour
     public ScrollRect CombatBox;
     public GameObject CombatPanel;
     public List<string> CombatMessges;
-    bool IS_comLog_A;
+    bool combatLogOpen;
     [SerializeField] private Transform CombatContainer;
     [SerializeField] private GameObject ChatPrefab;
     bool Disable;
     private void ListCombatMessages()
     {
         ClearMessages();
-        foreach (var _notification in Manager.Instance.notifications.permaLog)
+        foreach (var entry in Manager.Instance.notifications.permaLog)
         {
             Transform messageObject = Instantiate(ChatPrefab, CombatContainer).transform.GetChild(1);
 
             // Each entry builds its own line from its oppressor, oppressed and action fields.
-            messageObject.GetComponent<Text>().text = _notification.Notification(_notification.Oppressor, _notification.Oppressed, _notification.Action);
+            messageObject.GetComponent<Text>().text = entry.Notification(entry.Oppressor, entry.Oppressed, entry.Action);
 
 
         }
@@ -37,9 +37,9 @@ public class CombatManager : MonoBehaviour
         }
         ClearMessages();
         ListCombatMessages();
-        IS_comLog_A = true;
+        combatLogOpen = true;
 
-        CombatPanel.gameObject.SetActive(IS_comLog_A);
+        CombatPanel.gameObject.SetActive(combatLogOpen);
 
     }
 

@@ -16,31 +16,31 @@ public struct CombatMessage
     /// Builds the text from the arguments, not from the fields. Codes outside 0–4 return an empty
     /// string. Example: ("A","B",1) gives "A is attacking B!!!". Code 3 uses only the second name.
     /// </summary>
-    public string Notification(string opp , string oppo, int action)
+    public string Notification(string oppressor , string oppressed, int action)
     {
-        var not = "";
+        var text = "";
         switch (action)
         {
             case 0:
-                not = opp + " has targeted " + oppo + "!!!";
+                text = oppressor + " has targeted " + oppressed + "!!!";
                 break;
             case 1:
-                not = opp + " is attacking " + oppo + "!!!";
+                text = oppressor + " is attacking " + oppressed + "!!!";
                 break;
             case 2:
-                not = opp + " is defending " + oppo + "!!!";
+                text = oppressor + " is defending " + oppressed + "!!!";
                 break;
             case 3:
-                not = oppo + " has had thier cookies stolen!!!";
+                text = oppressed + " has had thier cookies stolen!!!";
                 break;
             case 4:
-                not = opp + " has Raided " + oppo + "'s Safe House!!!";
+                text = oppressor + " has Raided " + oppressed + "'s Safe House!!!";
                 break;
             default:
                 break;
         }
 
-        return not;
+        return text;
     }
 }
 
@@ -70,12 +70,12 @@ public class Notifications : MonoBehaviour
     /// Runs on every client that receives the RPC and adds the same entry to both logs.
     /// </summary>
     [PunRPC]
-    public void PermaLogAdd(string opp, string oppo, int act)
+    public void PermaLogAdd(string oppressor, string oppressed, int act)
     {
         var log = new CombatMessage();
 
-        log.Oppressor = opp;
-        log.Oppressed = oppo;
+        log.Oppressor = oppressor;
+        log.Oppressed = oppressed;
         log.Action = act;
         combatLog.Add(log);
         permaLog.Add(log);

@@ -20,7 +20,7 @@ public class chatManager : MonoBehaviourPun, IPunObservable
     public PlayerScript player;
     public InputField Chat_Ipf;
     public string Message;
-    bool IS_chatLog_A;
+    bool chatLogOpen;
     bool Disable;
     bool Sendingmessage;
     public bool active;
@@ -29,7 +29,7 @@ public class chatManager : MonoBehaviourPun, IPunObservable
     public ScrollRect CombatBox;
     public GameObject CombatPanel;
     public List<string> CombatMessges;
-    bool IS_comLog_A;
+    bool combatLogOpen;
     [SerializeField] private Transform CombatContainer;
     /// <summary>
     /// Must run before Update, because Update reads Chat_Ipf and player every frame.
@@ -89,11 +89,11 @@ public class chatManager : MonoBehaviourPun, IPunObservable
             return;
         }
         ClearMessages();
-        Listmesssages();
-        IS_chatLog_A = true;
-        IS_comLog_A = false;
+        ListMessages();
+        chatLogOpen = true;
+        combatLogOpen = false;
 
-        ChatPanel.gameObject.SetActive(IS_chatLog_A);
+        ChatPanel.gameObject.SetActive(chatLogOpen);
 
     }
     public void onCombat()
@@ -102,11 +102,11 @@ public class chatManager : MonoBehaviourPun, IPunObservable
         ListCombatMessages();
 
         StartCoroutine(HideChat());
-        IS_comLog_A = true;
-        IS_chatLog_A = false;
+        combatLogOpen = true;
+        chatLogOpen = false;
 
-        ChatPanel.gameObject.SetActive(IS_chatLog_A);
-        CombatPanel.gameObject.SetActive(IS_comLog_A);
+        ChatPanel.gameObject.SetActive(chatLogOpen);
+        CombatPanel.gameObject.SetActive(combatLogOpen);
 
     }
     void Update()
@@ -128,14 +128,14 @@ public class chatManager : MonoBehaviourPun, IPunObservable
 
 
     }
-    private void Listmesssages()
+    private void ListMessages()
     {
         ClearMessages();
-        foreach (var _notification in Manager.Instance.notifications.Messages)
+        foreach (var message in Manager.Instance.notifications.Messages)
         {
 
             Transform messageObject = Instantiate(ChatPrefab, ChatContainer).transform.GetChild(1);
-            messageObject.GetComponent<Text>().text = _notification;
+            messageObject.GetComponent<Text>().text = message;
 
 
         }
@@ -146,11 +146,11 @@ public class chatManager : MonoBehaviourPun, IPunObservable
 		for (int i = CombatContainer.childCount - 1; i >= 0; i--) {
 			Destroy(CombatContainer.GetChild(i).gameObject);
 		}
-		foreach (var _notification in CombatMessges)
+		foreach (var message in CombatMessges)
 		{
 			Transform messageObject = Instantiate(ChatPrefab, CombatContainer).transform.GetChild(1);
 				
-			messageObject.GetComponent<Text>().text = _notification; 
+			messageObject.GetComponent<Text>().text = message; 
 			
 
 		}
@@ -176,9 +176,9 @@ public class chatManager : MonoBehaviourPun, IPunObservable
             player.Owner.notifications.Messages.Add(Message);
             // Rebuilds the log while it is open, so a new line appears without reopening the
             // panel.
-            if (IS_chatLog_A)
+            if (chatLogOpen)
             {
-                Listmesssages();
+                ListMessages();
 
             }
             Debug.Log(ChatText.text);
