@@ -12,7 +12,7 @@ public class BadCopDriver : BaseDriver, IPunObservable
 
     public DefenseDriver Enemy;
     public ParticleSystem p;
-    private ParticleSystem.MainModule P;
+    private ParticleSystem.MainModule particleMain;
     public BaseClient SuspectedClient;
     public BaseClient RaidthisOne;
     private string myStatus;
@@ -28,7 +28,7 @@ public class BadCopDriver : BaseDriver, IPunObservable
     {
         // Cached once at setup; writes to the MainModule later in Update take effect on the
         // particle system.
-        P = p.main;
+        particleMain = p.main;
         itemQuantity = new int[7];
         itemCarrying = new GameItem[7];
         type = BaseDriver.DriverType.BADCOP;
@@ -61,20 +61,20 @@ public class BadCopDriver : BaseDriver, IPunObservable
     {
         if (SuspectedClient)
         {
-            int spots = 0;
+            int spot = 0;
             if (SuspectedClient.gameObject.GetComponent<OneClient>())
             {
-                OneClient Oneclient = SuspectedClient.gameObject.GetComponent<OneClient>();
+                OneClient oneClient = SuspectedClient.gameObject.GetComponent<OneClient>();
                 // Index of the client spot chosen by DistanceCheckFunction, used below as a child
                 // index of the client's transform.
-                spots = DistanceCheckFunction(Oneclient.spots, transform.position, Oneclient.GetClientSpots());
+                spot = DistanceCheckFunction(oneClient.spots, transform.position, oneClient.GetClientSpots());
             }
             else if (SuspectedClient.gameObject.GetComponent<MultiClient>())
             {
-                MultiClient Miniclient = SuspectedClient.gameObject.GetComponent<MultiClient>();
-                spots = DistanceCheckFunction(Miniclient.spots, transform.position, Miniclient.GetClientSpots());
+                MultiClient multiClient = SuspectedClient.gameObject.GetComponent<MultiClient>();
+                spot = DistanceCheckFunction(multiClient.spots, transform.position, multiClient.GetClientSpots());
             }
-            DistFromSafeHouse = Vector3.Distance(this.transform.position, SuspectedClient.transform.GetChild(spots).position);
+            DistFromSafeHouse = Vector3.Distance(this.transform.position, SuspectedClient.transform.GetChild(spot).position);
             // Within 2.5 units of that spot the cop stops and counts as arrived.
             if (DistFromSafeHouse < 2.5f)
             {
@@ -117,12 +117,12 @@ public class BadCopDriver : BaseDriver, IPunObservable
     /// </summary>
     public void Raid()
     {
-        string UserTolerance = "";
+        string ownerName = "";
         if (SpotReached && RaidthisOne)
         {
             if (RaidthisOne.GetComponent<SafeHouse>())
             {
-                UserTolerance = RaidthisOne.GetComponent<SafeHouse>().pOwner.Name;
+                ownerName = RaidthisOne.GetComponent<SafeHouse>().pOwner.Name;
                 // Loops over the safe house's item count, so a safe house with more than seven
                 // items would run past the cop's arrays.
                 for (int i = 0; i < RaidthisOne.GetComponent<SafeHouse>().Items.Length; i++)
@@ -135,11 +135,11 @@ public class BadCopDriver : BaseDriver, IPunObservable
                 {
                     // With a PhotonView the log entry is sent to the master client only; offline
                     // it is written directly.
-                    Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, Name, UserTolerance, 4);
+                    Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, Name, ownerName, 4);
                 }
                 else
                 {
-                    Manager.Instance.notifications.PermaLogAdd(Name, UserTolerance, 4);
+                    Manager.Instance.notifications.PermaLogAdd(Name, ownerName, 4);
                 }
 
                 RaidthisOne.Deselected();
@@ -161,8 +161,7 @@ public class BadCopDriver : BaseDriver, IPunObservable
     Color Next;
     private Color BadCopColor()
     {
-        ParticleSystem.MinMaxGradient _SCA = P.startColor;
-        Current = _SCA.color;
+        Current = particleMain.startColor.color;
         if (Current == Color.black && swich == 1)
         {
             Next = Color.blue;
@@ -187,7 +186,7 @@ public class BadCopDriver : BaseDriver, IPunObservable
     {
         if (alive == true)
         {
-            P.startColor = BadCopColor();
+            particleMain.startColor = BadCopColor();
             Inspection();
             if (interactionTimer > 0)
             {

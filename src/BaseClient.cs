@@ -104,9 +104,9 @@ public class BaseClient : MonoBehaviourPun
         }
     }
 
-    public void HighLighted(Color C)
+    public void HighLighted(Color color)
     {
-        outline.SetColor("_OutlineColor", C);
+        outline.SetColor("_OutlineColor", color);
         outline.SetFloat("_Outline", 0.026f);
     }
 
@@ -118,8 +118,7 @@ public class BaseClient : MonoBehaviourPun
     public void Deselected()
     {
         Selected = false;
-        Color c = new Color(0, 0, 0, 0);
-        outline.SetColor("_OutlineColor", c);
+        outline.SetColor("_OutlineColor", Color.clear);
         outline.SetFloat("_Outline", 0f);
     }
 

@@ -164,20 +164,20 @@ public class BaseDriver : MonoBehaviourPun
             }
             if (player.GetComponent<AIScript>())
             {
-                AIScript A = player.GetComponent<AIScript>();
+                AIScript ai = player.GetComponent<AIScript>();
                 if (player.Drivers.Contains(this) == true)
                 {
                     if (gameObject.GetComponent<ResourceDriver>())
                     {
-                        A.rcount--;
+                        ai.rcount--;
                     }
                     else if (gameObject.GetComponent<DefenseDriver>())
                     {
-                        A.dcount--;
+                        ai.dcount--;
                     }
                     else if (gameObject.GetComponent<AttackDriver>())
                     {
-                        A.acount--;
+                        ai.acount--;
                     }
                     player.Drivers.Remove(this);
                 }
@@ -270,19 +270,18 @@ public class BaseDriver : MonoBehaviourPun
     public void Deselected()
     {
         Selected = false;
-        Color c = new Color(0, 0, 0, 0);
-        outline.SetColor("_OutlineColor", c);
+        outline.SetColor("_OutlineColor", Color.clear);
         outline.SetFloat("_Outline", 0f);
     }
 
-    public void HighLighted(Color C)
+    public void HighLighted(Color color)
     {
-        outline.SetColor("_OutlineColor", C);
+        outline.SetColor("_OutlineColor", color);
         outline.SetFloat("_Outline", 0.1f);
     }
-    public void SetMoveSpot(Vector3 V)
+    public void SetMoveSpot(Vector3 spot)
     {
-        moveSpot = V;
+        moveSpot = spot;
     }
     public void GotoNextPoint()
     {
@@ -434,24 +433,24 @@ public class BaseDriver : MonoBehaviourPun
     /// </summary>
     public int DistanceCheckFunction(int count, Vector3 me, Vector3[] objs)
 	{
-		float dist = 0; int a = 0;
+		float dist = 0; int nearest = 0;
 		for (int x = 0; x < count; x++)
 		{
 			if (dist == 0)
 			{
 				dist = Vector3.Distance(me, objs[x]);
-				a = x;
+				nearest = x;
 			}
 			else
 			{
 				if (Vector3.Distance(me, objs[x]) < dist)
 				{
 					dist = Vector3.Distance(me, objs[x]);
-					a = x;
+					nearest = x;
 				}
 			}
 		}
-		return a;
+		return nearest;
 	}
 
     [PunRPC]
@@ -507,7 +506,7 @@ public class BaseDriver : MonoBehaviourPun
             // remainingDistance is Infinity while the path is unknown; either that or zero
             // releases a stop unless the safe spot was reached.
             milage = agent.remainingDistance;
-            if (milage.ToString() == "Infinity" || milage == 0)
+            if (float.IsPositiveInfinity(milage) || milage == 0)
             {
                 if (SpotReached == false)
                 {

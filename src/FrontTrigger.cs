@@ -17,10 +17,10 @@ public class FrontTrigger : MonoBehaviour
             BaseDriver B = GetComponentInParent<BaseDriver>();
             if (other.GetComponent<WayPointScript>())
             {
-                WayPointScript Temp = other.GetComponent<WayPointScript>();
+                WayPointScript wayPoint = other.GetComponent<WayPointScript>();
                 // Only the waypoint the driver is currently heading for advances the route;
                 // passing other waypoints has no effect.
-                if (B.wayPoints == Temp)
+                if (B.wayPoints == wayPoint)
                 {
                     B.GotoNextPoint();
                 }

@@ -34,11 +34,11 @@ public class GasPack : MonoBehaviourPun, IPunObservable
     /// <summary>
     /// Fuel arrives as an int; for example PackStart(300, 60) gives 300 fuel lasting 60 seconds.
     /// </summary>
-    public void PackStart(int F, float L)
+    public void PackStart(int fuel, float lifetime)
     {
         Instance = this;
-        Fuel = F;
-        Lifetime = L;
+        Fuel = fuel;
+        Lifetime = lifetime;
     }
     void FuelFunction(BaseDriver B)
     {

@@ -10,7 +10,7 @@ public class GoodCopDriver : BaseDriver, IPunObservable
 {
     public DefenseDriver Enemy;
     public ParticleSystem p;
-    private ParticleSystem.MainModule P;
+    private ParticleSystem.MainModule particleMain;
     private string myStatus;
     private int swich = 1;
     public Vector3 SmoothSpot;
@@ -21,8 +21,9 @@ public class GoodCopDriver : BaseDriver, IPunObservable
     [PunRPC]
     public void GoodCopStart()
     {
-        // MainModule is a struct handle into the particle system, so writes to P change p itself.
-        P = p.main;
+        // MainModule is a struct handle into the particle system, so writes to particleMain change
+        // p itself.
+        particleMain = p.main;
         Current = Color.white;
         // Five item slots, matching the item arrays BaseDriver works with.
         itemQuantity = new int[5];
@@ -41,8 +42,7 @@ public class GoodCopDriver : BaseDriver, IPunObservable
     /// </summary>
     private Color GoodCopColor()
     {
-        ParticleSystem.MinMaxGradient GRADIENT = P.startColor;
-        Current = GRADIENT.color;
+        Current = particleMain.startColor.color;
         if (Current == Color.white && swich == 1)
         {
             Next = Color.blue;
@@ -67,7 +67,7 @@ public class GoodCopDriver : BaseDriver, IPunObservable
         {
             CopText.text = Mathf.Round(CurrentGas).ToString();
             Auto = true;
-            P.startColor = GoodCopColor();
+            particleMain.startColor = GoodCopColor();
             if (photonView)
             {
                 // Remote copies only ease toward the synced pose, at about 10 times deltaTime per

@@ -31,10 +31,9 @@ public class PanelHide : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         if (Over)
         {
             var color = panelImage.color;
-            var Alpha = new Color(0, 0, 0, 0);
             // Each frame closes 10% of the remaining gap, so the fade speed depends on frame rate.
             // Alpha goes 1, 0.9, 0.81, and so on.
-            panelImage.color = Color.Lerp(color,Alpha,0.1f);
+            panelImage.color = Color.Lerp(color,Color.clear,0.1f);
         }
         else
         {

@@ -30,7 +30,7 @@ public class TrafficDriver : BaseDriver, IPunObservable
         {
             CopText.gameObject.SetActive(true);
             CopText.color = Color.red;
-            CopText.text = Mathf.Round((float)CurrentGas).ToString();
+            CopText.text = Mathf.Round(CurrentGas).ToString();
         }
 
         // Clamped at zero; the next Update sees alive false and calls Die.
@@ -50,7 +50,7 @@ public class TrafficDriver : BaseDriver, IPunObservable
             {
                 CopText.gameObject.SetActive(true);
                 CopText.color = Color.red;
-                CopText.text = Mathf.Round((float)CurrentGas).ToString();
+                CopText.text = Mathf.Round(CurrentGas).ToString();
             }
 
             if (photonView)
