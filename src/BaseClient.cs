@@ -90,17 +90,17 @@ public class BaseClient : MonoBehaviourPun
         alive = true;
     }
 
-    public void TimerStart(int v, int T)
+    public void TimerStart(int v, int time)
     {
-        // A T of zero picks a random delay of 3 to 9 seconds, since the int overload of
+        // A time of zero picks a random delay of 3 to 9 seconds, since the int overload of
         // Random.Range excludes its upper bound.
-        if (T == 0)
+        if (time == 0)
         {
             timer[v] = Random.Range(3, 10);
         }
         else
         {
-            timer[v] = T;
+            timer[v] = time;
         }
     }
 
@@ -164,13 +164,13 @@ public class BaseClient : MonoBehaviourPun
     /// </summary>
     public void RandomItem(int v)
     {
-        var Order = Instantiate(Trigger, transform.GetChild(v).position, Quaternion.identity);
-        Order.AddComponent<ChangeItem>();
-        Order.GetComponent<ChangeItem>().Owner = this;
-        Order.GetComponent<ChangeItem>().clientID = v;
+        var marker = Instantiate(Trigger, transform.GetChild(v).position, Quaternion.identity);
+        marker.AddComponent<ChangeItem>();
+        marker.GetComponent<ChangeItem>().Owner = this;
+        marker.GetComponent<ChangeItem>().clientID = v;
 
-        Order.GetComponent<ClientTrigger>().Owner = this;
-        Order.GetComponent<ClientTrigger>().ClientID = v;
+        marker.GetComponent<ClientTrigger>().Owner = this;
+        marker.GetComponent<ClientTrigger>().ClientID = v;
     }
 
     /// <summary>
@@ -187,7 +187,7 @@ public class BaseClient : MonoBehaviourPun
         patiencetimer[v] = 30; bandsCut[v] = 0;
         Ready[v] = true;
         itemRequested[v] = Random.Range(0, 7);
-        Items a = (Items)itemRequested[v]; ItemNAME[v] = a.ToString();
+        ItemNAME[v] = ((Items)itemRequested[v]).ToString();
         Cash[v] = (100 * quantity[v]);
         RandomItem(v);
     }

@@ -31,7 +31,7 @@ public class MultiClient : BaseClient, IPunObservable
 
     private int SupplierCapacity()
     {
-        return lastSupplier is System.Collections.ICollection suppliers ? suppliers.Count : 0;
+        return lastSupplier == null ? 0 : lastSupplier.Length;
     }
 
 
@@ -40,13 +40,13 @@ public class MultiClient : BaseClient, IPunObservable
     {
         ClientSpot = new Vector3[spots];
         ClientIDs = new int[spots];
-        for (int startCount = 0; startCount < spots; startCount++)
+        for (int spot = 0; spot < spots; spot++)
         {
 
-            ClientSpot[startCount] = this.transform.GetChild(startCount).position;
-            ClientIDs[startCount] = startCount;
+            ClientSpot[spot] = this.transform.GetChild(spot).position;
+            ClientIDs[spot] = spot;
 
-            BaseStart(startCount);
+            BaseStart(spot);
         }
 
 
@@ -54,35 +54,33 @@ public class MultiClient : BaseClient, IPunObservable
 
     void ColorCheck()
     {
-        int r = 0;
-        float s = 0;
+        int ready = 0;
         
 
         for (int j = 0; j < spots; j++) {
             
             if (Ready[j])
             {
-                r++;
+                ready++;
             }
 
         }
-        s = spots;
-        switch (r) { 
+        switch (ready) { 
             case 0:
                 currentColor = defaultColor;
                 break;
             case 1:
                 
-                currentColor = new Color(0, ((float)r / s), ((float)r / s), 1);
+                currentColor = new Color(0, ((float)ready / spots), ((float)ready / spots), 1);
                 break;
             case 2:
-                currentColor = new Color(0, ((float)r / s), ((float)r / s), 1);
+                currentColor = new Color(0, ((float)ready / spots), ((float)ready / spots), 1);
                 break;
             case 3:
-                currentColor = new Color(0, ((float)r / s), ((float)r / s), 1);
+                currentColor = new Color(0, ((float)ready / spots), ((float)ready / spots), 1);
                 break;
             case 4:
-                currentColor = new Color(0, ((float)r / s), ((float)r / s), 1);
+                currentColor = new Color(0, ((float)ready / spots), ((float)ready / spots), 1);
                 break;
             default:
                 return;

@@ -66,9 +66,8 @@ public class OneClient : BaseClient, IPunObservable
                 GetComponent<MeshRenderer>().material.color = currentColor;
                 break;
             case 1:
-                // state/1 is integer division and equals state, so a ready client shows as
-                // (0,1,1,1), which is cyan.
-                currentColor = new Color(0, state / 1, state / 1, 1);
+                // A ready client shows as (0,1,1,1), which is cyan.
+                currentColor = new Color(0, state, state, 1);
                 GetComponent<MeshRenderer>().material.color = currentColor;
                 break;
         }
