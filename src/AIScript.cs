@@ -74,17 +74,17 @@ public class AIScript : BasePlayer
             transform.position = Vector3.MoveTowards(transform.position, aiWaypoints, .25f);
             if (Vector3.Distance(transform.position, aiWaypoints) < .5)
             {
-                // Counts non-null neighbours and picks among the first href slots, so Adjacent
+                // Counts non-null neighbours and picks among the first that many slots, so Adjacent
                 // must keep its filled entries at the front.
-                int href = 0;
+                int neighbours = 0;
                 for (int i = 0; i < wayPoints.Adjacent.Length; i++)
                 {
                     if (wayPoints.Adjacent[i])
                     {
-                        href++;
+                        neighbours++;
                     }
                 }
-                wayPoints = wayPoints.Adjacent[Random.Range(0, href)].GetComponent<WayPointScript>();
+                wayPoints = wayPoints.Adjacent[Random.Range(0, neighbours)].GetComponent<WayPointScript>();
                 aiWaypoints = wayPoints.transform.position;
             }
 
@@ -161,7 +161,7 @@ public class AIScript : BasePlayer
         // 0 doubles as "nothing found yet", so a candidate with speed 0 never wins unless it comes
         // first.
         float highest = 0;
-        GameObject res = null;
+        GameObject fastest = null;
         for (int i = 0; i < OptionstoChoose.Length; i++)
         {
             if (OptionstoChoose[i] != null)
@@ -171,7 +171,7 @@ public class AIScript : BasePlayer
                     
                     {
                       highest = OptionstoChoose[i].agent.speed;
-                      res = OptionstoChoose[i].gameObject;
+                      fastest = OptionstoChoose[i].gameObject;
                     }
                     
                 }
@@ -180,7 +180,7 @@ public class AIScript : BasePlayer
                 else if (OptionstoChoose[i].agent.speed > highest)
                 {
                     highest = OptionstoChoose[i].agent.speed;
-                    res = OptionstoChoose[i].gameObject;
+                    fastest = OptionstoChoose[i].gameObject;
                 }
             
             }
@@ -188,7 +188,7 @@ public class AIScript : BasePlayer
        
         }
      
-        return res;
+        return fastest;
     }
 
     private void Inputs()
@@ -197,23 +197,23 @@ public class AIScript : BasePlayer
         // Auto and its cash is emptied into the total.
         if(DriverCount == DriverLimit)
         {
-            int bah = 0;
-            int delies = 0;
+            int cash = 0;
+            int deliveries = 0;
             for(int i = 0; i < Drivers.Count; i++)
             {
                 BaseDriver b = Drivers[i];
                 b.Auto = true;
-                delies += b.Deliveries;
+                deliveries += b.Deliveries;
                     if(b.Cash > 0)
                 {
-                    bah += b.Cash;
+                    cash += b.Cash;
                     b.Cash = 0;
                 }
             }
 
             // The cash gathered in this pass is added to what earlier passes collected.
-            ManagerCash += bah;
-            ManagerScore = delies;
+            ManagerCash += cash;
+            ManagerScore = deliveries;
 
         }
     }
@@ -222,17 +222,17 @@ public class AIScript : BasePlayer
     {
         // Renumbers driver ids 0..n-1 in list order every frame, and DriverCount follows the list
         // size.
-        int put = 0;
-        foreach (BaseDriver i in Drivers)
+        int count = 0;
+        foreach (BaseDriver driver in Drivers)
         {
-            if (Drivers.Contains(i))
+            if (Drivers.Contains(driver))
             {
                 
-             i.id = put;
-             put++;
+             driver.id = count;
+             count++;
             }
         }
-        DriverCount = put;
+        DriverCount = count;
     }
     void Update()
     {
@@ -311,24 +311,24 @@ public class AIScript : BasePlayer
     {
         if (SelectedDriver && SelectedDriver.GetComponent<TrafficDriver>())
         {
-            TrafficDriver p = SelectedDriver.GetComponent<TrafficDriver>();
-            Vector3 dis = SelectedDriver.transform.position;
-            ResourceDriver di;
+            TrafficDriver car = SelectedDriver.GetComponent<TrafficDriver>();
+            Vector3 spot = SelectedDriver.transform.position;
+            ResourceDriver driver;
           // Online, the prefab is spawned by name through Photon, so it has to be a registered
           // network prefab; the traffic car is removed through a Die RPC on the master client.
           if (PhotonNetwork.IsConnected)
-          {  di =  PhotonNetwork.Instantiate(Owner.resourceDrivers[rindex].gameObject.name, dis, Quaternion.identity , 0).GetComponent<ResourceDriver>();
+          {  driver =  PhotonNetwork.Instantiate(Owner.resourceDrivers[rindex].gameObject.name, spot, Quaternion.identity , 0).GetComponent<ResourceDriver>();
                 
-                di.Owner = Owner;
-                di.player = this;
-                di.TEAM = Team;
-                di.photonView.RPC("ResourceStart", RpcTarget.All);
-                 di.wayPoints = p.wayPoints;
+                driver.Owner = Owner;
+                driver.player = this;
+                driver.TEAM = Team;
+                driver.photonView.RPC("ResourceStart", RpcTarget.All);
+                 driver.wayPoints = car.wayPoints;
               SelectedDriver = null;
               rindex++;
-                     Drivers.Add(di);
-              di.House = safeHouse;
-                 p.photonView.RPC("Die", RpcTarget.MasterClient);
+                     Drivers.Add(driver);
+              driver.House = safeHouse;
+                 car.photonView.RPC("Die", RpcTarget.MasterClient);
 
 
                 Manager.Instance.NewPlayerDriver();
@@ -338,16 +338,16 @@ public class AIScript : BasePlayer
             }
             else
             {
-           di = Instantiate(Owner.resourceDrivers[rindex].gameObject, dis, Quaternion.identity).GetComponent<ResourceDriver>();
-            di.Owner = Owner;
-            di.player = this;
-            di.TEAM = Team;
-            di.ResourceStart();
-            di.wayPoints = p.wayPoints;
+           driver = Instantiate(Owner.resourceDrivers[rindex].gameObject, spot, Quaternion.identity).GetComponent<ResourceDriver>();
+            driver.Owner = Owner;
+            driver.player = this;
+            driver.TEAM = Team;
+            driver.ResourceStart();
+            driver.wayPoints = car.wayPoints;
           SelectedDriver = null;
           rindex++;
-                 Drivers.Add(di);
-          di.House = safeHouse;
+                 Drivers.Add(driver);
+          driver.House = safeHouse;
 
 
                    Manager.Instance.NewPlayerDriver();
@@ -357,11 +357,11 @@ public class AIScript : BasePlayer
             // Offline, the converted car is removed from the candidates and marked dead.
             for (int i = 0; i < OptionstoChoose.Length; i++)
             {
-                if (OptionstoChoose[i] == p)
+                if (OptionstoChoose[i] == car)
                 {
                     OptionstoChoose[i] = null;
                     optionsCount--;
-                    p.alive = false;
+                    car.alive = false;
                 }
             }
         }
@@ -371,23 +371,23 @@ public class AIScript : BasePlayer
     {
         if (SelectedDriver && SelectedDriver.GetComponent<TrafficDriver>())
         {
-            TrafficDriver p = SelectedDriver.GetComponent<TrafficDriver>();
-            Vector3 dis = SelectedDriver.transform.position;
-            DefenseDriver di;
+            TrafficDriver car = SelectedDriver.GetComponent<TrafficDriver>();
+            Vector3 spot = SelectedDriver.transform.position;
+            DefenseDriver driver;
             if (PhotonNetwork.IsConnected)
             {
-                di = PhotonNetwork.Instantiate(Owner.defenseDrivers[dindex].gameObject.name, dis, Quaternion.identity, 0).GetComponent<DefenseDriver>();
+                driver = PhotonNetwork.Instantiate(Owner.defenseDrivers[dindex].gameObject.name, spot, Quaternion.identity, 0).GetComponent<DefenseDriver>();
 
-                di.Owner = Owner;
-                di.player = this;
-                di.TEAM = Team;
-                di.photonView.RPC("DefenseStart", RpcTarget.All);
-                di.wayPoints = p.wayPoints;
+                driver.Owner = Owner;
+                driver.player = this;
+                driver.TEAM = Team;
+                driver.photonView.RPC("DefenseStart", RpcTarget.All);
+                driver.wayPoints = car.wayPoints;
                 SelectedDriver = null;
                 dindex++;
-                Drivers.Add(di);
-                di.House = safeHouse;
-                p.photonView.RPC("Die", RpcTarget.MasterClient);
+                Drivers.Add(driver);
+                driver.House = safeHouse;
+                car.photonView.RPC("Die", RpcTarget.MasterClient);
 
 
                 Manager.Instance.NewPlayerDriver();
@@ -395,16 +395,16 @@ public class AIScript : BasePlayer
             }
             else
             {
-            di =  Instantiate(Owner.defenseDrivers[dindex].gameObject, dis, Quaternion.identity).GetComponent<DefenseDriver>();
-            di.Owner = Owner;
-            di.player = this;
-            di.TEAM = Team;
-            di.DefenseStart();
-            di.wayPoints = p.wayPoints;
+            driver =  Instantiate(Owner.defenseDrivers[dindex].gameObject, spot, Quaternion.identity).GetComponent<DefenseDriver>();
+            driver.Owner = Owner;
+            driver.player = this;
+            driver.TEAM = Team;
+            driver.DefenseStart();
+            driver.wayPoints = car.wayPoints;
             SelectedDriver = null;
            dindex++;
-            Drivers.Add(di);
-            di.House = safeHouse;
+            Drivers.Add(driver);
+            driver.House = safeHouse;
 
                 Manager.Instance.NewPlayerDriver();
             }
@@ -412,11 +412,11 @@ public class AIScript : BasePlayer
             
             for (int i = 0; i < OptionstoChoose.Length; i++)
             {
-                if (OptionstoChoose[i] == p)
+                if (OptionstoChoose[i] == car)
                 {
                     OptionstoChoose[i] = null;
                     optionsCount--;
-                    p.alive = false;
+                    car.alive = false;
                 }
             }
         }
@@ -426,38 +426,38 @@ public class AIScript : BasePlayer
     {
         if (SelectedDriver && SelectedDriver.GetComponent<TrafficDriver>())
         {
-            TrafficDriver p = SelectedDriver.GetComponent<TrafficDriver>();
-            Vector3 dis = SelectedDriver.transform.position;
-            AttackDriver di;
+            TrafficDriver car = SelectedDriver.GetComponent<TrafficDriver>();
+            Vector3 spot = SelectedDriver.transform.position;
+            AttackDriver driver;
             if (PhotonNetwork.IsConnected)
             {
-                di  = PhotonNetwork.Instantiate(Owner.attackDrivers[aindex].gameObject.name, dis, Quaternion.identity , 0).GetComponent<AttackDriver>();
+                driver  = PhotonNetwork.Instantiate(Owner.attackDrivers[aindex].gameObject.name, spot, Quaternion.identity , 0).GetComponent<AttackDriver>();
 
-                di.Owner = Owner;
-                di.player = this;
-                di.TEAM = Team;
-                di.photonView.RPC("AttackStart", RpcTarget.All);
-                di.wayPoints = p.wayPoints;
+                driver.Owner = Owner;
+                driver.player = this;
+                driver.TEAM = Team;
+                driver.photonView.RPC("AttackStart", RpcTarget.All);
+                driver.wayPoints = car.wayPoints;
                 SelectedDriver = null;
                 aindex++;
-                di.House = safeHouse;
-                                 Drivers.Add(di);
+                driver.House = safeHouse;
+                                 Drivers.Add(driver);
                 Manager.Instance.NewPlayerDriver();
-                p.photonView.RPC("Die", RpcTarget.MasterClient);
+                car.photonView.RPC("Die", RpcTarget.MasterClient);
                 return;
             }
             else
             {
-          di =   Instantiate(Owner.attackDrivers[aindex].gameObject, dis, Quaternion.identity).GetComponent<AttackDriver>();
-            di.Owner = Owner;
-            di.player = this;
-            di.TEAM = Team;
-            di.AttackStart();
-            di.wayPoints = p.wayPoints;
+          driver =   Instantiate(Owner.attackDrivers[aindex].gameObject, spot, Quaternion.identity).GetComponent<AttackDriver>();
+            driver.Owner = Owner;
+            driver.player = this;
+            driver.TEAM = Team;
+            driver.AttackStart();
+            driver.wayPoints = car.wayPoints;
             SelectedDriver = null;
             aindex++;
-            Drivers.Add(di);
-            di.House = safeHouse;
+            Drivers.Add(driver);
+            driver.House = safeHouse;
 
                 Manager.Instance.NewPlayerDriver();
             }
@@ -465,11 +465,11 @@ public class AIScript : BasePlayer
             
             for (int i = 0; i < OptionstoChoose.Length; i++)
             {
-                if (OptionstoChoose[i] == p)
+                if (OptionstoChoose[i] == car)
                 {
                     OptionstoChoose[i] = null;
                     optionsCount--;
-                    p.alive = false;
+                    car.alive = false;
                 }
             }
         }

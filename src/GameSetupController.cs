@@ -16,19 +16,19 @@ public class GameSetupController : MonoBehaviour
     {
         // The master client takes spawn point 0 and every other client takes 1, so this supports
         // two players; a third would share spawn 1.
-        int r = 0;
+        int slot = 0;
         Debug.Log("Creating Player");
         if (PhotonNetwork.IsMasterClient)
         {
-            r =0;
+            slot =0;
         }
         else
         {
-            r = 1;
+            slot = 1;
         }
-        PhotonNetwork.Instantiate(player.name, Manager.Instance.spawnpoints[r], Quaternion.identity, 0);
+        PhotonNetwork.Instantiate(player.name, Manager.Instance.spawnpoints[slot], Quaternion.identity, 0);
         // Stores a 1-based player number in the slot, so slot 0 gets 1 and slot 1 gets 2.
-        Manager.Instance.numofPlayers[r] = r+1;
+        Manager.Instance.numofPlayers[slot] = slot+1;
 
     }
 

@@ -162,22 +162,22 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
 
     [PunRPC]
     void CreatePlayer() {
-        int Rando = 0;
+        int slot = 0;
         Debug.Log("Creating Player");
         if (PhotonNetwork.IsMasterClient)
         {
-            Rando = 0;
+            slot = 0;
         }
         else
         { 
-            Rando =1;
+            slot =1;
         }
 
-        GameObject Tempor = PhotonNetwork.Instantiate(this.PlayerObject.name, spawnpoints[Rando], Quaternion.identity, 0);
+        GameObject player = PhotonNetwork.Instantiate(this.PlayerObject.name, spawnpoints[slot], Quaternion.identity, 0);
 
 
-        Tempor.name = "Player" + Rando;
-        Tempor.GetComponent<PlayerScript>().Team = Rando + 1;
+        player.name = "Player" + slot;
+        player.GetComponent<PlayerScript>().Team = slot + 1;
 
        
 
@@ -189,7 +189,6 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
 
     [PunRPC]
     void LoadPlayerList() {
-        int Yo = 0;
         if (!Loaded)
         {
 
@@ -199,7 +198,6 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
                 for (int h = 0; h < FindObjectsOfType<PlayerScript>().Length; h++)
                 {
                     Players[h] = FindObjectsOfType<PlayerScript>()[h];
-                    Yo++;
 
                     if (Players[h].Team == 1)
                     {
@@ -207,13 +205,13 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
                         if (!p1)
                         {
 
-                            SafeHouse save = AllClients[ss1].gameObject.AddComponent<SafeHouse>();
+                            SafeHouse house = AllClients[ss1].gameObject.AddComponent<SafeHouse>();
                             // we also want to turn the safehouse fields into the players own stuff
-                            save.Owner = this.GetComponent<SafeHouse>().Owner;
-                            save.Items = this.GetComponent<SafeHouse>().Items;
-                            save.Team = Player1.Team;
-                            save.pOwner = Player1;
-                            Player1.safeHouse = save;
+                            house.Owner = this.GetComponent<SafeHouse>().Owner;
+                            house.Items = this.GetComponent<SafeHouse>().Items;
+                            house.Team = Player1.Team;
+                            house.pOwner = Player1;
+                            Player1.safeHouse = house;
                             p1 = true;
 
 
@@ -229,13 +227,13 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
                         if (!p2)
                         {
 
-                            SafeHouse save = AllClients[ss2].gameObject.AddComponent<SafeHouse>();
+                            SafeHouse house = AllClients[ss2].gameObject.AddComponent<SafeHouse>();
                             // we also want to turn the safehouse fields into the players own stuff
-                            save.Owner = this.GetComponent<SafeHouse>().Owner;
-                            save.Items = this.GetComponent<SafeHouse>().Items;
-                            save.Team = Player2.Team;
-                            save.pOwner = Player2;
-                            Player2.safeHouse = save;
+                            house.Owner = this.GetComponent<SafeHouse>().Owner;
+                            house.Items = this.GetComponent<SafeHouse>().Items;
+                            house.Team = Player2.Team;
+                            house.pOwner = Player2;
+                            Player2.safeHouse = house;
                             p2 = true;
 
 
@@ -277,7 +275,6 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
                         LookFace.FaceMe = Players[i];
 
                     }
-                    Yo++;
                 }
 
                 if (!p1)
@@ -285,14 +282,14 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
                     Player1 = Players[0];
 
 
-                    SafeHouse save = AllClients[ss1].gameObject.AddComponent<SafeHouse>();
+                    SafeHouse house = AllClients[ss1].gameObject.AddComponent<SafeHouse>();
                     // we also want to turn the safehouse fields into the players own stuff
-                    save.Owner = this.GetComponent<SafeHouse>().Owner;
-                    save.Items = this.GetComponent<SafeHouse>().Items;
-                    save.Team = Player1.Team;
-                    save.pOwner = Player1;
+                    house.Owner = this.GetComponent<SafeHouse>().Owner;
+                    house.Items = this.GetComponent<SafeHouse>().Items;
+                    house.Team = Player1.Team;
+                    house.pOwner = Player1;
 
-                    Player1.safeHouse = save;
+                    Player1.safeHouse = house;
                     p1 = true;
                 }
 
@@ -306,13 +303,13 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
                         Player2.GetComponentInChildren<FacePlayer>().FaceMe = Player1;
 
 
-                        SafeHouse save = AllClients[ss2].gameObject.AddComponent<SafeHouse>();
+                        SafeHouse house = AllClients[ss2].gameObject.AddComponent<SafeHouse>();
                         // we also want to turn the safehouse fields into the players own stuff
-                        save.Owner = this.GetComponent<SafeHouse>().Owner;
-                        save.Items = this.GetComponent<SafeHouse>().Items;
-                        save.Team = Player2.Team;
-                        save.pOwner = Player2;
-                        Player2.safeHouse = save;
+                        house.Owner = this.GetComponent<SafeHouse>().Owner;
+                        house.Items = this.GetComponent<SafeHouse>().Items;
+                        house.Team = Player2.Team;
+                        house.pOwner = Player2;
+                        Player2.safeHouse = house;
                         p2 = true;
 
                     }
@@ -383,10 +380,10 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
             ActiveAi = null;
         }
 
-        AIScript tem = Instantiate(AiObject, AiSpawns[v], Quaternion.identity).GetComponent<AIScript>();
-        tem.Owner = this;
-        tem.ManagerCash = cash;
-        tem.ManagerScore = score;
+        AIScript ai = Instantiate(AiObject, AiSpawns[v], Quaternion.identity).GetComponent<AIScript>();
+        ai.Owner = this;
+        ai.ManagerCash = cash;
+        ai.ManagerScore = score;
 
         if (activeCity > -1)
         {
@@ -394,8 +391,8 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
         }
 
         AISpots[v].gameObject.SetActive(true);
-        tem.AiPoints = AISpots[v];
-        ActiveAi = tem;
+        ai.AiPoints = AISpots[v];
+        ActiveAi = ai;
 
     }
 
@@ -426,19 +423,17 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
     void SpawnTraffic() {
         if (photonView)
         {
-            int Rando = UnityEngine.Random.Range(0, 4);
-            GameObject Tempor = PhotonNetwork.Instantiate(this.tDrivers[Rando].name, TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity, 0);
-            TrafficDriver TemporD = Tempor.GetComponent<TrafficDriver>();
-            TemporD.Owner = this;
-            TemporD.photonView.RPC("TrafficStart", RpcTarget.All);
+            int kind = UnityEngine.Random.Range(0, 4);
+            TrafficDriver driver = PhotonNetwork.Instantiate(this.tDrivers[kind].name, TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity, 0).GetComponent<TrafficDriver>();
+            driver.Owner = this;
+            driver.photonView.RPC("TrafficStart", RpcTarget.All);
 
         }
         else {
-            int Rando = UnityEngine.Random.Range(0, 4);
-            TrafficDriver TEMP = Instantiate(this.tDrivers[Rando], TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity);
-            TrafficDriver TEMPtd = TEMP.GetComponent<TrafficDriver>();
-            TEMPtd.Owner = this;
-            TEMPtd.TrafficStart();
+            int kind = UnityEngine.Random.Range(0, 4);
+            TrafficDriver driver = Instantiate(this.tDrivers[kind], TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity);
+            driver.Owner = this;
+            driver.TrafficStart();
 
         }
         
@@ -452,17 +447,15 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
 
         if (photonView)
         {
-            GameObject Tempor = PhotonNetwork.InstantiateSceneObject(this.bcDrivers[0].name, TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity, 0);
-            BadCopDriver TemporD = Tempor.GetComponent<BadCopDriver>();
-            TemporD.Owner = this;
-            TemporD.photonView.RPC("BadCopStart", RpcTarget.All);
+            BadCopDriver cop = PhotonNetwork.InstantiateSceneObject(this.bcDrivers[0].name, TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity, 0).GetComponent<BadCopDriver>();
+            cop.Owner = this;
+            cop.photonView.RPC("BadCopStart", RpcTarget.All);
         }
         else {
 
-            BadCopDriver TEMP = Instantiate(this.bcDrivers[0], TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity);
-            BadCopDriver TEMPtd = TEMP.GetComponent<BadCopDriver>();
-            TEMPtd.Owner = this;
-            TEMPtd.BadCopStart();
+            BadCopDriver cop = Instantiate(this.bcDrivers[0], TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity);
+            cop.Owner = this;
+            cop.BadCopStart();
 
         }
 
@@ -474,23 +467,20 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
     [PunRPC]
     public void SpawnGoodCop()
     {
-        int Rando = 0;
         if (photonView)
         {
             
-            GameObject Tempor = PhotonNetwork.InstantiateSceneObject(this.gcDrivers[Rando].name, TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity, 0);
-            GoodCopDriver TemporD = Tempor.GetComponent<GoodCopDriver>();
-            TemporD.Owner = this;
-            TemporD.photonView.RPC("GoodCopStart", RpcTarget.All);
+            GoodCopDriver cop = PhotonNetwork.InstantiateSceneObject(this.gcDrivers[0].name, TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity, 0).GetComponent<GoodCopDriver>();
+            cop.Owner = this;
+            cop.photonView.RPC("GoodCopStart", RpcTarget.All);
         }
         else
         {
 
 
-            GoodCopDriver TEMP = Instantiate(this.gcDrivers[Rando], TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity);
-            GoodCopDriver TEMPtd = TEMP.GetComponent<GoodCopDriver>();
-            TEMPtd.Owner = this;
-            TEMPtd.GoodCopStart();
+            GoodCopDriver cop = Instantiate(this.gcDrivers[0], TrafficSpawn[UnityEngine.Random.Range(0, 4)], Quaternion.identity);
+            cop.Owner = this;
+            cop.GoodCopStart();
 
         }
 
@@ -501,16 +491,12 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
     public void NewDriver(Vector3 spot) {
 
         if (PhotonNetwork.IsConnected) {
-            GameObject obj = GameObject.Find("Traffic");
-            GameObject Tempor = PhotonNetwork.Instantiate(this.tDrivers[0].gameObject.name, spot, Quaternion.identity, 0);
-            TrafficDriver TemporD = Tempor.GetComponent<TrafficDriver>();
-            TemporD.photonView.RPC("TrafficStart", RpcTarget.All);
+            TrafficDriver driver = PhotonNetwork.Instantiate(this.tDrivers[0].gameObject.name, spot, Quaternion.identity, 0).GetComponent<TrafficDriver>();
+            driver.photonView.RPC("TrafficStart", RpcTarget.All);
         }
         else {
-            GameObject obj = GameObject.Find("Traffic");
-            GameObject TEMP = Instantiate(this.tDrivers[0].gameObject, spot, Quaternion.identity);
-            TrafficDriver TEMPtd = TEMP.GetComponent<TrafficDriver>();
-            TEMPtd.TrafficStart();
+            TrafficDriver driver = Instantiate(this.tDrivers[0].gameObject, spot, Quaternion.identity).GetComponent<TrafficDriver>();
+            driver.TrafficStart();
 
         }
     
@@ -645,8 +631,8 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
         }
 
 
-        BlueTurf = (float)Blue / (float)AllClients.Length;
-        RedTurf = (float)Red / (float)AllClients.Length;
+        BlueTurf = (float)Blue / AllClients.Length;
+        RedTurf = (float)Red / AllClients.Length;
     }
     
 
@@ -671,14 +657,11 @@ public class Manager : MonoBehaviourPunCallbacks, IPunObservable
     
     void Update()
     {
-        Text T = Timer[activeCity];
         timer -= Time.deltaTime;
-        float N = timer;
 
         
         
-        N = Mathf.Round(N);
-        T.text = N.ToString();
+        Timer[activeCity].text = Mathf.Round(timer).ToString();
         GasStation.GasUpdate();
 
 
