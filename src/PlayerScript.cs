@@ -259,8 +259,8 @@ public class PlayerScript : BasePlayer, IPunObservable
                 // units in the world.
                 if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                 {
-                    var temp = hit.collider.GetComponent<TrafficDriver>();
-                    SelectMe(temp);
+                    var car = hit.collider.GetComponent<TrafficDriver>();
+                    SelectMe(car);
                     Owner.PlaySounds(4);
                 }
             }
@@ -274,33 +274,33 @@ public class PlayerScript : BasePlayer, IPunObservable
                     {
                         if (SelectedDriver.GetComponent<BadCopDriver>())
                         {
-                            var temp = hit.collider.GetComponent<DefenseDriver>();
-                            var temp2 = SelectedDriver.GetComponent<BadCopDriver>();
+                            var target = hit.collider.GetComponent<DefenseDriver>();
+                            var selected = SelectedDriver.GetComponent<BadCopDriver>();
                             // Bad cops can be selected by either team, so the target is compared
                             // with the player's team rather than the cop's.
-                            if (Team != temp.TEAM)
+                            if (Team != target.TEAM)
                             {
-                                temp.HighLighted(Color.red);
+                                target.HighLighted(Color.red);
                                 if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                                 {
                                     // Online, the log entry is sent to the master client only.
                                     // Offline, it goes straight to the local notifications.
                                     if (photonView)
                                     {
-                                        Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, temp2.Name, temp.Name, 0);
+                                        Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, selected.Name, target.Name, 0);
                                     }
                                     else
                                     {
-                                        Manager.Instance.notifications.PermaLogAdd(temp2.Name, temp.Name, 0);
+                                        Manager.Instance.notifications.PermaLogAdd(selected.Name, target.Name, 0);
                                     }
                                     
-                                    temp2.HighLighted(Color.cyan);
-                                    temp2.Chasing = true;
-                                    temp2.Target = temp;
+                                    selected.HighLighted(Color.cyan);
+                                    selected.Chasing = true;
+                                    selected.Target = target;
                                     // The old path is cleared before the chase. Every chase and
                                     // escort order here uses speed 7.
-                                    temp2.agent.ResetPath();
-                                    temp2.agent.speed = 7f;
+                                    selected.agent.ResetPath();
+                                    selected.agent.speed = 7f;
                                     // The main button disarms after one order.
                                     mainButton = false;
                                     Owner.PlaySounds(3);
@@ -311,8 +311,8 @@ public class PlayerScript : BasePlayer, IPunObservable
                 }
                 else if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                 {
-                    var temp = hit.collider.GetComponent<DefenseDriver>();
-                    SelectMe(temp);
+                    var driver = hit.collider.GetComponent<DefenseDriver>();
+                    SelectMe(driver);
                 }
             }
             else if (hit.collider.GetComponent<AttackDriver>())
@@ -323,27 +323,27 @@ public class PlayerScript : BasePlayer, IPunObservable
                     {
                         if (SelectedDriver.GetComponent<DefenseDriver>())
                         {
-                            var temp = hit.collider.GetComponent<AttackDriver>();
-                            var temp2 = SelectedDriver.GetComponent<DefenseDriver>();
-                            if (temp2.TEAM != temp.TEAM)
+                            var target = hit.collider.GetComponent<AttackDriver>();
+                            var selected = SelectedDriver.GetComponent<DefenseDriver>();
+                            if (selected.TEAM != target.TEAM)
                             {
-                                temp.HighLighted(Color.red);
+                                target.HighLighted(Color.red);
                                 if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                                 {
                                     if (photonView)
                                     {
-                                        Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, temp2.Name, temp.Name, 0);
+                                        Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, selected.Name, target.Name, 0);
                                     }
                                     else
                                     {
-                                        Manager.Instance.notifications.PermaLogAdd(temp2.Name, temp.Name, 0);
+                                        Manager.Instance.notifications.PermaLogAdd(selected.Name, target.Name, 0);
                                     }
 
-                                    temp2.HighLighted(Color.cyan);
-                                    temp2.Chasing = true;
-                                    temp2.Target = temp;
-                                    temp2.agent.ResetPath();
-                                    temp2.agent.speed = 7f;
+                                    selected.HighLighted(Color.cyan);
+                                    selected.Chasing = true;
+                                    selected.Target = target;
+                                    selected.agent.ResetPath();
+                                    selected.agent.speed = 7f;
                                     mainButton = false;
                                     Owner.PlaySounds(3); 
                                 }
@@ -351,26 +351,26 @@ public class PlayerScript : BasePlayer, IPunObservable
                         }
                         if (SelectedDriver.GetComponent<BadCopDriver>())
                         {
-                            var temp = hit.collider.GetComponent<AttackDriver>();
-                            var temp2 = SelectedDriver.GetComponent<BadCopDriver>();
-                            if (Team != temp.TEAM)
+                            var target = hit.collider.GetComponent<AttackDriver>();
+                            var selected = SelectedDriver.GetComponent<BadCopDriver>();
+                            if (Team != target.TEAM)
                             {
-                                temp.HighLighted(Color.red);
+                                target.HighLighted(Color.red);
                                 if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                                 {
                                     if (photonView)
                                     {
-                                        Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, temp2.Name, temp.Name, 0);
+                                        Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, selected.Name, target.Name, 0);
                                     }
                                     else
                                     {
-                                        Manager.Instance.notifications.PermaLogAdd(temp2.Name, temp.Name, 0);
+                                        Manager.Instance.notifications.PermaLogAdd(selected.Name, target.Name, 0);
                                     }
-                                    temp2.HighLighted(Color.cyan);
-                                    temp2.Chasing = true;
-                                    temp2.Target = temp;
-                                    temp2.agent.ResetPath();
-                                    temp2.agent.speed = 7f;
+                                    selected.HighLighted(Color.cyan);
+                                    selected.Chasing = true;
+                                    selected.Target = target;
+                                    selected.agent.ResetPath();
+                                    selected.agent.speed = 7f;
                                     mainButton = false;
                                     Owner.PlaySounds(3);
                                 }
@@ -380,8 +380,8 @@ public class PlayerScript : BasePlayer, IPunObservable
                 }
                 else if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                 {
-                    var t = hit.collider.GetComponent<AttackDriver>();
-                    SelectMe(t);
+                    var driver = hit.collider.GetComponent<AttackDriver>();
+                    SelectMe(driver);
                 }
             }
             else if (hit.collider.GetComponent<ResourceDriver>())
@@ -392,30 +392,30 @@ public class PlayerScript : BasePlayer, IPunObservable
                     {
                         if (SelectedDriver.GetComponent<DefenseDriver>())
                         {
-                            var temp = hit.collider.GetComponent<ResourceDriver>();
-                            var temp2 = SelectedDriver.GetComponent<DefenseDriver>();
+                            var target = hit.collider.GetComponent<ResourceDriver>();
+                            var selected = SelectedDriver.GetComponent<DefenseDriver>();
                             // On the same team, a defense driver escorts the resource driver
                             // instead of chasing it. The target is stored as Friendly rather than
                             // Target and logged with code 2 instead of 0.
-                            if (temp2.TEAM == temp.TEAM)
+                            if (selected.TEAM == target.TEAM)
                             {
-                                temp.HighLighted(Color.blue);
+                                target.HighLighted(Color.blue);
                                 if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                                 {
                                     if (photonView)
                                     {
-                                        Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, temp2.Name, temp.Name, 2);
+                                        Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, selected.Name, target.Name, 2);
                                     }
                                     else
                                     {
-                                        Manager.Instance.notifications.PermaLogAdd(temp2.Name, temp.Name, 2);
+                                        Manager.Instance.notifications.PermaLogAdd(selected.Name, target.Name, 2);
                                     }
 
-                                    temp2.HighLighted(Color.cyan);
-                                    temp2.Chasing = true;
-                                    temp2.Friendly = temp;
-                                    temp2.agent.ResetPath();
-                                    temp2.agent.speed = 7f;
+                                    selected.HighLighted(Color.cyan);
+                                    selected.Chasing = true;
+                                    selected.Friendly = target;
+                                    selected.agent.ResetPath();
+                                    selected.agent.speed = 7f;
                                     mainButton = false;
                                     Owner.PlaySounds(3);
                                 }
@@ -423,27 +423,27 @@ public class PlayerScript : BasePlayer, IPunObservable
                         }
                         if (SelectedDriver.GetComponent<AttackDriver>())
                         {
-                            var temp = hit.collider.GetComponent<ResourceDriver>();
-                            var temp2 = SelectedDriver.GetComponent<AttackDriver>();
-                            if (temp2.TEAM != temp.TEAM)
+                            var target = hit.collider.GetComponent<ResourceDriver>();
+                            var selected = SelectedDriver.GetComponent<AttackDriver>();
+                            if (selected.TEAM != target.TEAM)
                             {
-                                temp.HighLighted(Color.red);
+                                target.HighLighted(Color.red);
                                 if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                                 {
                                     if (photonView)
                                     {
-                                        Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, temp2.Name, temp.Name, 0);
+                                        Manager.Instance.photonView.RPC("PermaLogAdd", RpcTarget.MasterClient, selected.Name, target.Name, 0);
                                     }
                                     else
                                     {
-                                        Manager.Instance.notifications.PermaLogAdd(temp2.Name, temp.Name, 0);
+                                        Manager.Instance.notifications.PermaLogAdd(selected.Name, target.Name, 0);
                                     }
 
-                                    temp2.HighLighted(Color.cyan);
-                                    temp2.Chasing = true;
-                                    temp2.Target = temp;
-                                    temp2.agent.ResetPath();
-                                    temp2.agent.speed = 7f;
+                                    selected.HighLighted(Color.cyan);
+                                    selected.Chasing = true;
+                                    selected.Target = target;
+                                    selected.agent.ResetPath();
+                                    selected.agent.speed = 7f;
                                     mainButton = false;
                                     Owner.PlaySounds(3);
                                 }
@@ -453,28 +453,28 @@ public class PlayerScript : BasePlayer, IPunObservable
                 }
                 else if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                 {
-                    var temp = hit.collider.GetComponent<ResourceDriver>();
-                    SelectMe(temp);
+                    var driver = hit.collider.GetComponent<ResourceDriver>();
+                    SelectMe(driver);
                 }
             }
             else if (hit.collider.GetComponent<BadCopDriver>())
             {
                 if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                 {
-                    var temp = hit.collider.GetComponent<BadCopDriver>();
-                    if (!temp.Selected)
+                    var cop = hit.collider.GetComponent<BadCopDriver>();
+                    if (!cop.Selected)
                     {
-                        SelectMe(temp);
-                        temp.HighLighted(Color.yellow);
-                        temp.player = this;
+                        SelectMe(cop);
+                        cop.HighLighted(Color.yellow);
+                        cop.player = this;
                         if (photonView)
                         {
                             // Online, interactionTimerinfo is run on every client.
-                            temp.photonView.RPC("interactionTimerinfo", RpcTarget.All);
+                            cop.photonView.RPC("interactionTimerinfo", RpcTarget.All);
                         }
                         else
                         {
-                            temp.interactionTimerinfo();
+                            cop.interactionTimerinfo();
                         }
                         hud.ActivateCopPanel();
                         Owner.PlaySounds(5);
@@ -498,13 +498,13 @@ public class PlayerScript : BasePlayer, IPunObservable
                         }
                         if (inspectionRequest && Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                         {
-                            var temp = SelectedDriver.GetComponent<BadCopDriver>();
-                            var temp2 = hit.collider.GetComponentInParent<BaseClient>();
-                            temp.SuspectedClient = temp2;
-                            temp2.HighLighted(Color.blue);
-                            temp.agent.ResetPath();
+                            var cop = SelectedDriver.GetComponent<BadCopDriver>();
+                            var client = hit.collider.GetComponentInParent<BaseClient>();
+                            cop.SuspectedClient = client;
+                            client.HighLighted(Color.blue);
+                            cop.agent.ResetPath();
                             // The cop drives to the client's first child.
-                            temp.agent.destination = temp2.transform.GetChild(0).position;
+                            cop.agent.destination = client.transform.GetChild(0).position;
                             inspectionRequest = false;
                             Owner.PlaySounds(3);
                         }
@@ -513,35 +513,35 @@ public class PlayerScript : BasePlayer, IPunObservable
                 // The same click that orders an inspection also selects the client below.
                 if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                 {
-                    var tempClient = hit.collider.GetComponentInParent<BaseClient>();
-                    hud.GetComponent<ClientCanvas>().Owner = tempClient;
+                    var client = hit.collider.GetComponentInParent<BaseClient>();
+                    hud.GetComponent<ClientCanvas>().Owner = client;
                     hud.GetComponent<ClientCanvas>().id = 0;
                     hud.GetComponent<ClientCanvas>().playerInteracting = this;
-                    SelectMe(tempClient);
+                    SelectMe(client);
                     Owner.PlaySounds(4);
                 }
             }
             else if (hit.collider.GetComponent<WayPointScript>())
             {
-                var temp = hit.collider.GetComponent<WayPointScript>();
+                var wayPoint = hit.collider.GetComponent<WayPointScript>();
                 // Hovering marks the waypoint yellow for 5 s. A click with a driver selected turns
                 // it red for 15 s and sends the driver there.
                 if (moveButton)
                 {
-                    temp.SetSelected(true, Color.yellow);
-                    temp.SetTimer(5f);
+                    wayPoint.SetSelected(true, Color.yellow);
+                    wayPoint.SetTimer(5f);
                     Debug.Log("waypoint");
                     if (SelectedDriver)
                     {
                         if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
                         {
-                            temp.SetSelected(true, Color.red);
-                            temp.SetTimer(15f);
+                            wayPoint.SetSelected(true, Color.red);
+                            wayPoint.SetTimer(15f);
                             SelectedDriver.GetComponent<BaseDriver>().inRoute = true;
                             SelectedDriver.GetComponent<BaseDriver>().IsStopped = false;
                             // The old path is cleared before the new move spot is set.
                             SelectedDriver.GetComponent<BaseDriver>().agent.ResetPath();
-                            SelectedDriver.GetComponent<BaseDriver>().SetMoveSpot(temp.transform.position);
+                            SelectedDriver.GetComponent<BaseDriver>().SetMoveSpot(wayPoint.transform.position);
                             moveButton = false;
                             Owner.PlaySounds(3);
                         }
@@ -602,11 +602,11 @@ public class PlayerScript : BasePlayer, IPunObservable
         // Renumbers ids 0..n-1 in list order, so removing a driver shifts every later id down by
         // one.
         var count = 0;
-        foreach (var t in Drivers)
+        foreach (var driver in Drivers)
         {
-            if (Drivers.Contains(t))
+            if (Drivers.Contains(driver))
             {
-                t.id = count;
+                driver.id = count;
                 count++;
             }
         }
@@ -631,9 +631,9 @@ public class PlayerScript : BasePlayer, IPunObservable
         {
             // The follow camera spawns 3 units above the driver.
             Vector3 myPos = new Vector3(D.transform.position.x, D.transform.position.y + 3, D.transform.position.z);
-            var temp = Instantiate(DriverCam, myPos, Quaternion.identity).GetComponent<FollowCarCam>();
-            temp.player = this;
-            temp.Target = D.gameObject;
+            var followCam = Instantiate(DriverCam, myPos, Quaternion.identity).GetComponent<FollowCarCam>();
+            followCam.player = this;
+            followCam.Target = D.gameObject;
             D.Selected = true;
             SelectedDriver = D.gameObject;
             D.OnlyOneSelected();
@@ -642,9 +642,9 @@ public class PlayerScript : BasePlayer, IPunObservable
         if (Team == D.TEAM)
         {
             Vector3 myPos = new Vector3(D.transform.position.x, D.transform.position.y + 3, D.transform.position.z);
-            var temp = Instantiate(DriverCam, myPos, Quaternion.identity).GetComponent<FollowCarCam>();
-            temp.player = this;
-            temp.Target = D.gameObject;
+            var followCam = Instantiate(DriverCam, myPos, Quaternion.identity).GetComponent<FollowCarCam>();
+            followCam.player = this;
+            followCam.Target = D.gameObject;
             D.Sounds[3].Play();
             D.Selected = true;
             SelectedDriver = D.gameObject;
