@@ -421,27 +421,27 @@ public class HUDManager : MonoBehaviourPunCallbacks
     {
         if (Manager.Instance.clientsStarted)
         {
-            int Hs = Manager.Instance.AllHouses[Manager.Instance.activeCity].transform.childCount; 
+            int houseCount = Manager.Instance.AllHouses[Manager.Instance.activeCity].transform.childCount; 
             ColorBlock colorBlock;
-            for (int c = 0; c < Hs; c++)
+            for (int c = 0; c < houseCount; c++)
             {
                 if (c < 4)
                 {
-                    BaseClient BC = Manager.Instance.AllHouses[Manager.Instance.activeCity].transform.GetChild(c).GetComponent<BaseClient>();
+                    BaseClient client = Manager.Instance.AllHouses[Manager.Instance.activeCity].transform.GetChild(c).GetComponent<BaseClient>();
                     // The first spot with a request (value above -1) sets the icon to that item's
                     // sprite and stops the loop. Only if no spot has a request does the button end
                     // up with sprite 10 and the house material's colour. An earlier empty spot's
                     // colour is overwritten to white once a later request is found.
-                    for (int j = 0; j < BC.GetComponent<MultiClient>().spots; j++)
+                    for (int j = 0; j < client.GetComponent<MultiClient>().spots; j++)
                     {
-                        if (BC.itemRequested[j] > -1)
+                        if (client.itemRequested[j] > -1)
                         {
                             colorBlock = fourClientsbuttons[c].colors;
                             colorBlock.normalColor = Color.white;
                             fourClientsbuttons[c].colors = colorBlock;
                             // The requested item value is used directly as a Sprites index, so
                             // item values and the sprite order must stay aligned.
-                            fourClientsbuttons[c].image.sprite = this.GetComponent<ButtonImage>().Sprites[BC.itemRequested[j]];
+                            fourClientsbuttons[c].image.sprite = this.GetComponent<ButtonImage>().Sprites[client.itemRequested[j]];
                             break;
                         }
                         else
@@ -457,15 +457,15 @@ public class HUDManager : MonoBehaviourPunCallbacks
                 }
                 else if (c < 12 && c >= 4)
                 {
-                    BaseClient BC = Manager.Instance.AllHouses[Manager.Instance.activeCity].transform.GetChild(c).GetComponent<BaseClient>();
-                    for (int j = 0; j < BC.GetComponent<MultiClient>().spots; j++)
+                    BaseClient client = Manager.Instance.AllHouses[Manager.Instance.activeCity].transform.GetChild(c).GetComponent<BaseClient>();
+                    for (int j = 0; j < client.GetComponent<MultiClient>().spots; j++)
                     {
-                        if (BC.itemRequested[j] > -1)
+                        if (client.itemRequested[j] > -1)
                         {
                             colorBlock = Clibuttons[c - 4].colors;
                             colorBlock.normalColor = Color.white;
                             Clibuttons[c - 4].colors = colorBlock;
-                            Clibuttons[c - 4].image.sprite = this.GetComponent<ButtonImage>().Sprites[BC.itemRequested[j]];
+                            Clibuttons[c - 4].image.sprite = this.GetComponent<ButtonImage>().Sprites[client.itemRequested[j]];
                             break;
                         }
                         else
@@ -479,13 +479,13 @@ public class HUDManager : MonoBehaviourPunCallbacks
                 }
                 else
                 {
-                    BaseClient BC = Manager.Instance.AllHouses[Manager.Instance.activeCity].transform.GetChild(c).GetComponent<BaseClient>();
-                    if (BC.itemRequested[0] > -1)
+                    BaseClient client = Manager.Instance.AllHouses[Manager.Instance.activeCity].transform.GetChild(c).GetComponent<BaseClient>();
+                    if (client.itemRequested[0] > -1)
                     {
                         colorBlock = Resbuttons[c - 12].colors;
                         colorBlock.normalColor = Color.white;
                         Resbuttons[c - 12].colors = colorBlock;
-                        Resbuttons[c - 12].image.sprite = this.GetComponent<ButtonImage>().Sprites[BC.itemRequested[0]];
+                        Resbuttons[c - 12].image.sprite = this.GetComponent<ButtonImage>().Sprites[client.itemRequested[0]];
                     }
                     else
                     {
@@ -530,12 +530,12 @@ public class HUDManager : MonoBehaviourPunCallbacks
         {
             for (int i = 0; i < Manager.Instance.AllClients.Length; i++)
             {
-                BaseClient BC = Manager.Instance.AllClients[i];
-                if (BC.ColorNUM == 1)
+                BaseClient client = Manager.Instance.AllClients[i];
+                if (client.ColorNUM == 1)
                 {
                     TerritoryIcons.transform.GetChild(i).GetComponent<Image>().sprite = TerritoryIcons.transform.GetChild(i).GetComponent<TerritoryImage>().I[1];
                 }
-                else if (BC.ColorNUM == 2)
+                else if (client.ColorNUM == 2)
                 {
                     TerritoryIcons.transform.GetChild(i).GetComponent<Image>().sprite = TerritoryIcons.transform.GetChild(i).GetComponent<TerritoryImage>().I[2];
                 }
@@ -555,28 +555,27 @@ public class HUDManager : MonoBehaviourPunCallbacks
     //Client buttons
     public void ClientButton(int i)
     {
-        PlayerScript P = this.player; 
-        P.SelectMe(player.Owner.AllClients[i]); 
-        if (P.SelectedClient)
+        player.SelectMe(player.Owner.AllClients[i]); 
+        if (player.SelectedClient)
         {
        //Select the client, to show their information
-                if (P.SelectedClient.GetComponent<OneClient>())
+                if (player.SelectedClient.GetComponent<OneClient>())
                 {
-                    OneClient C = P.SelectedClient.GetComponent<OneClient>();
-                    this.C.Owner = C;
-                    this.C.id = 0;
-                    this.C.playerInteracting = P;
-                    this.C.NextButton.SetActive(false);
+                    OneClient client = player.SelectedClient.GetComponent<OneClient>();
+                    C.Owner = client;
+                    C.id = 0;
+                    C.playerInteracting = player;
+                    C.NextButton.SetActive(false);
                     SafeHousePanel.SetActive(false);
                     ClientCanvas.SetActive(true);
                 }
-                if (P.SelectedClient.GetComponent<MultiClient>())
+                if (player.SelectedClient.GetComponent<MultiClient>())
                 {
-                    MultiClient C = P.SelectedClient.GetComponent<MultiClient>();
-                    this.C.Owner = C;
-                    this.C.id = 0;
-                    this.C.playerInteracting = P;
-                    this.C.NextButton.SetActive(true);
+                    MultiClient client = player.SelectedClient.GetComponent<MultiClient>();
+                    C.Owner = client;
+                    C.id = 0;
+                    C.playerInteracting = player;
+                    C.NextButton.SetActive(true);
                     SafeHousePanel.SetActive(false);
                     ClientCanvas.SetActive(true);
                 }
@@ -898,8 +897,8 @@ public class HUDManager : MonoBehaviourPunCallbacks
     //Update player score by their drivers deliveries.
     private void ScoreUpdate()
     {
-        int i = 0;
-        int r = 0;
+        int blue = 0;
+        int red = 0;
         for (int k = 0; k < player.Drivers.Count; k++)
         {
             // Destroyed drivers are skipped, so their deliveries drop out of the shown and stored score.
@@ -907,23 +906,23 @@ public class HUDManager : MonoBehaviourPunCallbacks
             {
                 if (player.Drivers[k].TEAM == 1)
                 {
-                    i += player.Drivers[k].Deliveries;
+                    blue += player.Drivers[k].Deliveries;
                 }
                 if (player.Drivers[k].TEAM == 2)
                 {
-                    r += player.Drivers[k].Deliveries;
+                    red += player.Drivers[k].Deliveries;
                 }
             }
         }
         if (player.Team == 1)
         {
-            player.ManagerScore = i;
-            Score.text = i.ToString();
+            player.ManagerScore = blue;
+            Score.text = blue.ToString();
         }
         if (player.Team == 2)
         {
-            player.ManagerScore = r;
-            Score.text = r.ToString();
+            player.ManagerScore = red;
+            Score.text = red.ToString();
         }
     }
     //show the combat log
@@ -1180,13 +1179,13 @@ public class HUDManager : MonoBehaviourPunCallbacks
             if (player.SelectedDriver.GetComponent<TrafficDriver>())
             {
                 TrafficDriver TD = player.SelectedDriver.GetComponent<TrafficDriver>();
-                Vector3 V = player.SelectedDriver.transform.position;
+                Vector3 spot = player.SelectedDriver.transform.position;
                 // Online, the new driver is created through Photon so every client spawns it. Its
                 // start and the manager's driver count are sent as buffered RPCs so late joiners
                 // run them too. Only the master client is asked to kill the traffic car.
                 if (PhotonNetwork.IsConnected)
                 {
-                    ResourceDriver New = PhotonNetwork.Instantiate(player.Owner.resourceDrivers[player.rindex].gameObject.name, V, Quaternion.identity).GetComponent<ResourceDriver>();
+                    ResourceDriver New = PhotonNetwork.Instantiate(player.Owner.resourceDrivers[player.rindex].gameObject.name, spot, Quaternion.identity).GetComponent<ResourceDriver>();
                     New.Owner = player.Owner;
                     New.player = player;
                     New.TEAM = player.Team;
@@ -1206,7 +1205,7 @@ public class HUDManager : MonoBehaviourPunCallbacks
 
                     // Offline, the same setup runs through local calls. The old car is only marked
                     // not alive instead of being destroyed.
-                    ResourceDriver New = Instantiate(player.Owner.resourceDrivers[player.rindex].gameObject, V, Quaternion.identity).GetComponent<ResourceDriver>();
+                    ResourceDriver New = Instantiate(player.Owner.resourceDrivers[player.rindex].gameObject, spot, Quaternion.identity).GetComponent<ResourceDriver>();
                     New.Owner = player.Owner;
                     New.player = player;
                     New.TEAM = player.Team;
@@ -1230,10 +1229,10 @@ public class HUDManager : MonoBehaviourPunCallbacks
             if (player.SelectedDriver.GetComponent<TrafficDriver>())
             {
                 TrafficDriver TD = player.SelectedDriver.GetComponent<TrafficDriver>();
-                Vector3 V = player.SelectedDriver.transform.position;
+                Vector3 spot = player.SelectedDriver.transform.position;
                 if (PhotonNetwork.IsConnected)
                 {
-                    DefenseDriver New = PhotonNetwork.Instantiate(player.Owner.defenseDrivers[player.dindex].gameObject.name, V, Quaternion.identity).GetComponent<DefenseDriver>();
+                    DefenseDriver New = PhotonNetwork.Instantiate(player.Owner.defenseDrivers[player.dindex].gameObject.name, spot, Quaternion.identity).GetComponent<DefenseDriver>();
                     New.Owner = player.Owner;
                     New.player = player;
                     New.TEAM = player.Team;
@@ -1250,7 +1249,7 @@ public class HUDManager : MonoBehaviourPunCallbacks
                 else //was doing this normally
                 {
 
-                    DefenseDriver New = Instantiate(player.Owner.defenseDrivers[player.dindex].gameObject, V, Quaternion.identity).GetComponent<DefenseDriver>();
+                    DefenseDriver New = Instantiate(player.Owner.defenseDrivers[player.dindex].gameObject, spot, Quaternion.identity).GetComponent<DefenseDriver>();
                     New.Owner = player.Owner;
                     New.player = player;
                     New.TEAM = player.Team;
@@ -1274,10 +1273,10 @@ public class HUDManager : MonoBehaviourPunCallbacks
             if (player.SelectedDriver.GetComponent<TrafficDriver>())
             {
                 TrafficDriver TD = player.SelectedDriver.GetComponent<TrafficDriver>();
-                Vector3 V = player.SelectedDriver.transform.position;
+                Vector3 spot = player.SelectedDriver.transform.position;
                 if (PhotonNetwork.IsConnected)
                 {
-                    AttackDriver New = PhotonNetwork.Instantiate(player.Owner.attackDrivers[player.aindex].gameObject.name, V, Quaternion.identity).GetComponent<AttackDriver>();
+                    AttackDriver New = PhotonNetwork.Instantiate(player.Owner.attackDrivers[player.aindex].gameObject.name, spot, Quaternion.identity).GetComponent<AttackDriver>();
                     New.Owner = player.Owner;
                     New.player = player;
                     New.TEAM = player.Team;
@@ -1294,7 +1293,7 @@ public class HUDManager : MonoBehaviourPunCallbacks
                 else //was doing this normally
                 {
 
-                    AttackDriver New = Instantiate(player.Owner.attackDrivers[player.aindex].gameObject, V, Quaternion.identity).GetComponent<AttackDriver>();
+                    AttackDriver New = Instantiate(player.Owner.attackDrivers[player.aindex].gameObject, spot, Quaternion.identity).GetComponent<AttackDriver>();
                     New.Owner = player.Owner;
                     New.player = player;
                     New.TEAM = player.Team;
