@@ -1,4 +1,4 @@
-// The match world shared by scene 3 "TutorialGame" and (issue 6) scene 2 "Game": the Manager with its template safe
+// The match world shared by scene 3 "TutorialGame" and scene 2 "Game": the Manager with its template safe
 // house, two cities (28 clients, a waypoint graph, AI points, a CityRange district and a stop light each), the gas
 // station, the city billboards, the named sound objects and the driver, AI, effect, marker and item prefabs, with the
 // names, child orders and sizes the scripts read (DESIGN.md "Scene facts"). City v lies at x = 300 v; its roads are a

@@ -33,12 +33,12 @@ public class GameMenus : MonoBehaviourPun
             Sounds[0].Play();
         }
     }
-    private IEnumerator LoadAsyncScene(string v)
+    private IEnumerator LoadAsyncScene(string sceneName)
     {
         // The current scene is captured before the load, because an additively loaded scene can
         // become the active one.
         Scene currentScene = SceneManager.GetActiveScene();
-        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(v, LoadSceneMode.Additive);
+        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
         while (!asyncLoad.isDone)
         {
             yield return null;
@@ -47,7 +47,7 @@ public class GameMenus : MonoBehaviourPun
         {
             // Going back to "Menu" disconnects from Photon after the new scene has loaded, and
             // before the old one is unloaded.
-            if(v == "Menu")
+            if(sceneName == "Menu")
             {
                 PhotonNetwork.Disconnect();
             }

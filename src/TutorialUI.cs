@@ -283,10 +283,10 @@ public class TutorialUI : MonoBehaviour
             }
         }
     }
-    private void Step(int S)
+    private void Step(int step)
     {
         
-        StartCoroutine(TypeLetters(S));
+        StartCoroutine(TypeLetters(step));
     }
 
 
@@ -380,8 +380,6 @@ public class TutorialUI : MonoBehaviour
         TypedText.text = "";
         ColoredText.text = "";
 
-        int total = this.ColoredTextWords.Length;
-
         Finished = false;
 
         charCount = this.INSTRUCTIONS.Length;
@@ -409,14 +407,14 @@ public class TutorialUI : MonoBehaviour
         Finished = true;
     }
     /// <summary>
-    /// Starts a timer on every spot of client c; c must be a valid index into AllClients.
+    /// Starts a timer on every spot of the client; client must be a valid index into AllClients.
     /// </summary>
-    public void StartOne(int c, float t)
+    public void StartOne(int client, float time)
     {
-        int count = Manager.Instance.AllClients[c].spots;
+        int count = Manager.Instance.AllClients[client].spots;
         for (int i = 0; i < count; ++i)
         {
-            Manager.Instance.AllClients[c].TimerStart(i, (int)t);
+            Manager.Instance.AllClients[client].TimerStart(i, (int)time);
         }
     }
 
