@@ -5,7 +5,7 @@ public class CityRange : MonoBehaviour
     public GameObject Houses;
     public GameObject Devices;
     public PlayerScript Player;
-    public Vector3 Grown = new Vector3(1,1,1);
+    public Vector3 Grown = Vector3.one;
     public Vector3 ZeroScale = new Vector3(1,0,1);
     public bool Enterd;
     void Start()

@@ -1137,7 +1137,7 @@ public class HUDManager : MonoBehaviourPunCallbacks
         }
         else
         {
-            TerritoryIcons.transform.localRotation = Quaternion.Euler(0, 0, 0);
+            TerritoryIcons.transform.localRotation = Quaternion.identity;
         }
     }
     //replace with a res driver

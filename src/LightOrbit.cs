@@ -17,7 +17,7 @@ public class LightOrbit : MonoBehaviour
     {
         EndRot = Quaternion.Euler(new Vector3(195.0f, 180.0f, 0.0f));
 
-        StartRot = Quaternion.Euler(new Vector3(0, 0, 0));
+        StartRot = Quaternion.identity;
     }
 
     void FixedUpdate()
