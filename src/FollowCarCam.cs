@@ -33,8 +33,8 @@ public class FollowCarCam : MonoBehaviour
                     // frame rate.
                     if (Difference > 5)
                     {
-                        Vector3 randompos = new Vector3(Target.transform.position.x, transform.position.y, Target.transform.position.z);
-                        transform.position = Vector3.Lerp(transform.position, randompos, 0.01f);
+                        Vector3 targetSpot = new Vector3(Target.transform.position.x, transform.position.y, Target.transform.position.z);
+                        transform.position = Vector3.Lerp(transform.position, targetSpot, 0.01f);
                     }
                 }
                 else
